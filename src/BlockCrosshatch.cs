@@ -1,0 +1,60 @@
+using System;
+
+/// <summary>
+/// A cube that can burn; its six face tiles sit in one atlas row starting at startX, startY.
+/// </summary>
+[Serializable]
+public class BlockCrosshatch : Block
+{
+    int startX; // column in the texture atlas where the 6 side tiles start
+    int startY; // row in the texture atlas where the 6 side tiles start, counted from bottom left
+
+    public BlockCrosshatch(int startX, int startY)
+    {
+        this.startX = startX;
+        this.startY = startY;
+    }
+
+    /// <summary>
+    /// Tiles run up, down, north, east, south, west from startX; startX+5 must stay inside the
+    /// atlas width.
+    /// </summary>
+    public override Tile TexturePosition(Direction direction)
+    {
+        Tile tile = new Tile();
+
+        switch (direction)
+        {
+            case Direction.up:
+                tile.x = startX;
+                tile.y = startY;
+                break;
+            case Direction.down:
+                tile.x = startX + 1;
+                tile.y = startY;
+                break;
+            case Direction.north:
+                tile.x = startX + 2;
+                tile.y = startY;
+                break;
+            case Direction.east:
+                tile.x = startX + 3;
+                tile.y = startY;
+                break;
+            case Direction.south:
+                tile.x = startX + 4;
+                tile.y = startY;
+                break;
+            case Direction.west:
+                tile.x = startX + 5;
+                tile.y = startY;
+                break;
+        }
+        return tile;
+    }
+
+    public override bool IsFlammable()
+    {
+        return true;
+    }
+}

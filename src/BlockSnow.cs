@@ -1,0 +1,51 @@
+using UnityEngine;
+
+/// <summary>
+/// Snow block!
+/// </summary>
+[System.Serializable]
+public class BlockSnow : Block {
+
+
+    public BlockSnow() {
+    }
+
+
+    /// <summary>
+    /// Snow texture position
+    /// </summary>
+    /// <param name="direction"></param>
+    /// <returns></returns>
+    public override Block.Tile TexturePosition(Block.Direction direction) {
+        // Each face uses its own tile in row 6, columns 0 to 5 in the order up, down, north, east,
+        // south, west.
+        Block.Tile tile = new Block.Tile();
+        switch (direction) {
+            case Block.Direction.up:
+                tile.x = 0;
+                tile.y = 6;
+                break;
+            case Block.Direction.down:
+                tile.x = 1;
+                tile.y = 6;
+                break;
+            case Block.Direction.north:
+                tile.x = 2;
+                tile.y = 6;
+                break;
+            case Block.Direction.east:
+                tile.x = 3;
+                tile.y = 6;
+                break;
+            case Block.Direction.south:
+                tile.x = 4;
+                tile.y = 6;
+                break;
+            case Block.Direction.west:
+                tile.x = 5;
+                tile.y = 6;
+                break;
+        }
+        return tile;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Dragon : Creature
+{
+    [NonSerialized]
+    public ParticleSystem heartParticles;
+}

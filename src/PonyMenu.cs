@@ -1,0 +1,71 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class PonyMenu : MonoBehaviour {
+
+	[SerializeField]
+	private GameManager gameManager;
+
+	[SerializeField]
+	private Chat chat;
+
+	[SerializeField]
+	private GameObject dismountButton;
+
+	[SerializeField]
+	private GameObject fireButton;
+
+	private void Start() {
+		// This handler is never removed. It also receives the video ids meant for other screens.
+		PluginInterface.UnityAdsInstance.OnVideoWatched += VideoWatched;
+	}
+
+	public void MountPony() {
+		if (gameManager.GetTargetPony () != null) {
+			if (gameManager.GetTargetPony ().creature.CanMount()) {
+				gameManager.GetPlayerController ().MountUp (gameManager.GetTargetPony ());
+
+				dismountButton.SetActive (true);
+
+				// Only dragons get the fire button.
+				if (gameManager.GetTargetPony () is AVDragonController) {
+					fireButton.SetActive (true);
+				}
+			}
+		}
+	}
+
+	public void ToggleChat() {
+		chat.ToggleChat ();
+	}
+
+	public void LoveButton() {
+
+		if (gameManager.GetTargetPony () != null) {
+			// Chatting holds the dragon while the prompt is open, and both answers release it.
+			gameManager.GetTargetPony ().Chatting = true;
+			AVMessageBox.Show ("Dragon Happiness", "Would you like to watch a video for max dragon happiness?", 
+				AVMsgBoxType.YES_NO, (AVMsgBoxResponse response) => {
+
+					switch (response) {
+					case AVMsgBoxResponse.YES:
+						gameManager.GetTargetPony().Chatting = false;
+						PluginInterface.UnityAdsInstance.ShowVideo ("Love");
+						break;
+					default:
+						gameManager.GetTargetPony().Chatting = false;
+						break;
+					}
+				});
+		}
+	}
+
+	private void VideoWatched(string videoId) {
+		if (videoId == "Love") {
+			Debug.Log ("GAME " + gameManager);
+			Debug.Log ("TARGET " + gameManager.GetTargetPony ());
+			// Happiness is set to the full value of 1.
+			gameManager.GetTargetPony().creature.Happiness = 1;
+		}
+	}
+}
