@@ -35,6 +35,7 @@ public class AVFirstPersonController : MonoBehaviour
 
     [SerializeField] CameraFilterPack_AAA_WaterDrop waterDrop;
     bool wasInWater = false;
+    Coroutine waterDropFade;
 	// Update is called once per frame
 	public void OnUpdate (float deltaTime)
 	{
@@ -94,10 +95,9 @@ public class AVFirstPersonController : MonoBehaviour
                 wasInWater = false;
                 waterDrop.enabled = true;
                 waterDrop.Distortion = 4;
-                // StopCoroutine with a fresh enumerator does not stop the running one, so a quick
-                // re-exit can leave two fade loops running.
-                StopCoroutine(StopWaterDrops());
-                StartCoroutine(StopWaterDrops());
+                if(waterDropFade != null)
+                    StopCoroutine(waterDropFade);
+                waterDropFade = StartCoroutine(StopWaterDrops());
             }
 		}
 	}

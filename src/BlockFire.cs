@@ -95,7 +95,7 @@ public class BlockFire : Block
 
     /// <summary>
     /// Update returning true means the block was replaced. Its OnDestroy removes it from FireList,
-    /// so the index is stepped back to avoid skipping the next fire.
+    /// so the index is stepped back, also from 0, to avoid skipping the next fire.
     /// </summary>
     public static void OnUpdate(float deltaTime)
     {
@@ -105,10 +105,7 @@ public class BlockFire : Block
             {
                 if (FireList[i].Update(deltaTime))
                 {
-                    if (i > 0)
-                    {
-                        i--;
-                    }
+                    i--;
                 }
             }
 

@@ -95,6 +95,10 @@ public class Chat : MonoBehaviour
         {
             ponyReply = "Thinks you should be ashamed of yourself";
         }
+        else if (text.Contains("my lovely dragon"))
+        {
+            ponyReply = "Continues running through the fields with their warlocks blowing in the wind";
+        }
         else if (text.Contains("love"))
         {
             ponyReply = "Loves you platonically";
@@ -127,6 +131,10 @@ public class Chat : MonoBehaviour
         {
             ponyReply = "Snorts re-assuringly";
         }
+        else if (text.Contains("shit") || text.Contains("fuck") || text.Contains("cunt") || text.Contains("bastard") || text.Contains("twat"))
+        {
+            ponyReply = "Backs away disapprovingly";
+        }
         else if (text.Contains("hit") || text.Contains("punch") || text.Contains("kick") || text.Contains("slap"))
         {
             ponyReply = "They back away. Why are you being so mean?";
@@ -134,10 +142,6 @@ public class Chat : MonoBehaviour
         else if (text.Contains("discord"))
         {
             ponyReply = "Looks around nervously";
-        }
-        else if (text.Contains("my lovely dragon"))
-        {
-            ponyReply = "Continues running through the fields with their warlocks blowing in the wind";
         }
         else if (text.Contains("nay") || text.Contains("no ") || text.Contains("never"))
         {
@@ -182,10 +186,6 @@ public class Chat : MonoBehaviour
         else if (text.Contains("build") || text.Contains("building") || text.Contains("builder") || text.Contains("craft"))
         {
             ponyReply = "Sprints around excitedly at the thought of building things";
-        }
-        else if (text.Contains("shit") || text.Contains("fuck") || text.Contains("cunt") || text.Contains("bastard") || text.Contains("twat"))
-        {
-            ponyReply = "Backs away disapprovingly";
         }
         else if (text.Contains("?"))
         {

@@ -72,9 +72,9 @@ public class CloudController : MonoBehaviour {
                 cloud.transform.position = playerTran.forward * Random.Range(80, 120) + playerTran.right * Random.Range(-100, 100) + new Vector3(playerTran.position.x, Random.Range(30, 60), playerTran.position.z);
                 Clouds.Add(cloud);
 
-                // Random.Range(0, 100) gives 0 to 99. With rainChance 5 the values 0 to 5 pass, so
-                // a storm starts on about 6% of normal replacements.
-                if (Random.Range(0, 100) <= rainChance)
+                // Random.Range(0, 100) gives 0 to 99. With rainChance 5 the values 0 to 4 pass, so
+                // a storm starts on 5% of normal replacements.
+                if (Random.Range(0, 100) < rainChance)
                 {
                     rainCloudCount = 0;
                 }

@@ -65,6 +65,8 @@ public class CreatureManager : MonoBehaviour
     public void SpawnCreature(Vector3 position, Creature creature)
     {       
         var go = CreateCreature(position, creature);
+        if (go == null)
+            return;
 
         var ai = go.GetComponent<AVAIController>();
         ai.gameManager = gameManager;
@@ -77,8 +79,8 @@ public class CreatureManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns null for a type with no case below, so callers that use the result straight away
-    /// will throw on an unlisted type.
+    /// Returns null for a type with no case below (Earth has no prefab); SpawnCreature and
+    /// CreateMenuIcon then do nothing.
     /// </summary>
     public GameObject CreateCreature(Vector3 position, Creature creature)
     {       
@@ -162,6 +164,8 @@ public class CreatureManager : MonoBehaviour
     public RawImage CreateMenuIcon(Camera renderCam, RawImage rawImage, Creature creature)
     {        
         var go = CreateCreature(Vector3.zero, creature);
+        if (go == null)
+            return rawImage;
 
         // Each call allocates a new texture and overwrites rt, so the field only refers to the
         // most recent icon.

@@ -469,8 +469,7 @@ public class PluginInterface
         List<AVHouseAdSlot> m_AdSlots;
 
         /// <summary>
-        /// Slots are built once and memoized by name. The first call on a fresh manager only
-        /// creates the list and returns an empty, uncached slot; later calls build and cache.
+        /// Slots are built once and memoized by name.
         /// </summary>
         private AVHouseAdSlot GetAdsWithSlotID(string slot)
         {
@@ -521,6 +520,7 @@ public class PluginInterface
             else
             {
                 m_AdSlots = new List<AVHouseAdSlot>();
+                return GetAdsWithSlotID(slot);
             }
 
             return slotToReturn;
@@ -1030,6 +1030,7 @@ public class PluginInterface
             if (UnityEngine.Advertisements.Advertisement.IsReady("rewardedVideo"))
             {
                 Debug.Log("AV show video started");
+                VideoShown(videoId);
                 UnityEngine.Advertisements.Advertisement.Show("rewardedVideo", options);
             }else{
 
@@ -1056,6 +1057,7 @@ public class PluginInterface
 
         public void VideoComplete(UnityEngine.Advertisements.ShowResult result)
         {
+            VideoDismissed(m_lastZone);
             if(result == UnityEngine.Advertisements.ShowResult.Failed)
             {
                 Debug.Log("Ad Failed");

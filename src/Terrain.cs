@@ -75,12 +75,12 @@ public static class Terrain
 		if(pos.y <= 0)
 			return true; 
 
-		// Keeps the chunk's height bounds in step with placed blocks; the column index assumes pos
-		// lies inside this chunk.
+		// Keeps the chunk's height bounds in step with placed blocks; a column outside this chunk,
+		// where fire spreads across its edge, is left to the chunk that owns it.
 		if(pos.y > chunk.maxHeight)
 			chunk.maxHeight = pos.y;
 
-		if(pos.y > chunk.BlockHeights[pos.x - chunk.worldPos.x, pos.z - chunk.worldPos.z])
+		if(Chunk.InRangeX(pos.x - chunk.worldPos.x) && Chunk.InRangeZ(pos.z - chunk.worldPos.z) && pos.y > chunk.BlockHeights[pos.x - chunk.worldPos.x, pos.z - chunk.worldPos.z])
 			chunk.BlockHeights[pos.x - chunk.worldPos.x, pos.z - chunk.worldPos.z] = pos.y;
 		
 		chunk.world.SetBlockFromUser(pos.x, pos.y, pos.z, block);

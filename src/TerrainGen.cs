@@ -48,7 +48,7 @@ public class TerrainGen
 	/// </summary>
 	private int maxPerFrame = Chunk.chunkSizeX;
 	/// <summary>
-	/// Never reset, so after the first yield every later column also yields.
+	/// Columns generated since the last yield.
 	/// </summary>
 	private int frameCount;
 
@@ -74,8 +74,10 @@ public class TerrainGen
 		for (int x = chunk.worldPos.x; x < chunk.worldPos.x + Chunk.chunkSizeX; x++) {
 			for (int z = chunk.worldPos.z; z < chunk.worldPos.z + Chunk.chunkSizeZ; z++) {
 				chunk = ChunkColumnGen(chunk, x, z);
-				if(++frameCount >= maxPerFrame)
+				if(++frameCount >= maxPerFrame) {
+					frameCount = 0;
 					yield return new WaitForEndOfFrame();
+				}
 			}
 		}
 
@@ -343,9 +345,11 @@ public class TerrainGen
 				{
 					for(int z = 0; z < depth; z++)
 					{	
-						// The bark and leaves test reads chunk.blocks at the local box offset, not
-						// at the carved position.
-						if(Mathf.FloorToInt(pos.y+y) - chunk.worldPos.y > 0 && !(chunk.blocks[x,y,z] is BlockBark) && !(chunk.blocks[x,y,z] is BlockLeaves) && pos.y + y > 0)
+						// Trees are spared: the bark and leaves test reads the carved cell, where it
+						// lies in this chunk.
+						int cx = Mathf.FloorToInt(pos.x+x) - chunk.worldPos.x, cy = Mathf.FloorToInt(pos.y+y) - chunk.worldPos.y, cz = Mathf.FloorToInt(pos.z+z) - chunk.worldPos.z;
+						Block cell = Chunk.InRangeX(cx) && Chunk.InRangeY(cy) && Chunk.InRangeZ(cz) ? chunk.blocks[cx,cy,cz] : null;
+						if(Mathf.FloorToInt(pos.y+y) - chunk.worldPos.y > 0 && !(cell is BlockBark) && !(cell is BlockLeaves) && pos.y + y > 0)
 						{
 							// A carved cell on the water level is refilled with water so the
 							// surface stays whole.

@@ -278,12 +278,9 @@ using System.Collections;
                 // before or alongside RenderTransparency, which updates only the visual mesh.
                 RenderMesh(meshData, transparentData, hasTransparency);
 
-                // Water is only redrawn when some exists. If all water is removed, the old water
-                // mesh stays.
-                if (hasWater)
-                {
-                    RenderWater(waterData);
-                }
+                // Water is redrawn on every rebuild, so the old water mesh is cleared once the
+                // last water block is gone.
+                RenderWater(waterData);
 
                 // The had flags force one more render with empty data after the last transparent
                 // block goes, clearing the old mesh. The flag is then reset so later empty passes
@@ -381,10 +378,7 @@ using System.Collections;
                 }
                 RenderMesh(meshData, transparentData, hasTransparency);
 
-                if (hasWater)
-                {
-                    RenderWater(waterData);
-                }
+                RenderWater(waterData);
 
                 if (hasTransparency)
                 {

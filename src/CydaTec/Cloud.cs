@@ -37,6 +37,8 @@ namespace CydaTec
         void Start()
         {
             filter = gameObject.GetComponent<MeshFilter>();
+            // The cloud fills its own grid here; SetBlock marks it for the mesh build in Update.
+            new CloudGen().ChunkGen(this);
         }
 
         void Update()

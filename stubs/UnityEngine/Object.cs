@@ -1,6 +1,6 @@
 // Stand-in for Unity's object model (UnityEngine.Object, Component, Behaviour, MonoBehaviour),
-// which can't be had here. Plain: only what the game's scripts and the host call.
-// SKELETON: bodies to be written.
+// which can't be had here. Plain: only what the game's scripts and the host call. The lifecycle,
+// cloning and the frame loop live in EngineHost.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,32 +9,69 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		public string name { get; set; }
-		public int GetInstanceID() { throw new NotImplementedException(); }
+		static int lastId;
+		[NonSerialized] readonly int id = ++lastId;
+		[NonSerialized] string objectName;
+		[NonSerialized] internal bool destroyed;
 
-		public static implicit operator bool(Object o) { throw new NotImplementedException(); }
-		public static bool operator ==(Object a, Object b) { throw new NotImplementedException(); }
+		/// <summary>A component's name is its GameObject's name.</summary>
+		public string name
+		{
+			get { return this is Component c && (object)c.go != null ? c.go.name : objectName; }
+			set { if (this is Component c && (object)c.go != null) c.go.name = value; else objectName = value; }
+		}
+		public int GetInstanceID() { return id; }
+
+		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+		public static implicit operator bool(Object o) { return !IsNull(o); }
+		/// <summary>Unity's rule: a destroyed object equals null.</summary>
+		public static bool operator ==(Object a, Object b)
+		{
+			if (ReferenceEquals(a, null)) return IsNull(b);
+			if (ReferenceEquals(b, null)) return IsNull(a);
+			return ReferenceEquals(a, b);
+		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object other) { return base.Equals(other); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 
-		public static T Instantiate<T>(T original) where T : Object { throw new NotImplementedException(); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { throw new NotImplementedException(); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { throw new NotImplementedException(); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { throw new NotImplementedException(); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { throw new NotImplementedException(); }
-		public static void Destroy(Object obj) { throw new NotImplementedException(); }
-		public static void Destroy(Object obj, float t) { throw new NotImplementedException(); }
-		public static void DestroyImmediate(Object obj) { throw new NotImplementedException(); }
-		public static void DontDestroyOnLoad(Object target) { throw new NotImplementedException(); }
-		public static T FindObjectOfType<T>() where T : Object { throw new NotImplementedException(); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null, false, Vector3.zero, Quaternion.identity); }
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineHost.Clone(original, parent, false, Vector3.zero, Quaternion.identity); }
+		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
+		{
+			if (!instantiateInWorldSpace) return Instantiate(original, parent);
+			Transform t = (original as GameObject)?.transform ?? (original as Component)?.transform;
+			return (T)EngineHost.Clone(original, parent, t != null, t != null ? t.position : Vector3.zero, t != null ? t.rotation : Quaternion.identity);
+		}
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)EngineHost.Clone(original, null, true, position, rotation); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)EngineHost.Clone(original, parent, true, position, rotation); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return EngineHost.Clone(original, null, true, position, rotation); }
+		/// <summary>Destroyed at the end of the frame.</summary>
+		public static void Destroy(Object obj) { EngineHost.DestroyLater(obj, 0f); }
+		public static void Destroy(Object obj, float t) { EngineHost.DestroyLater(obj, t); }
+		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+			if (go) go.transform.root.gameObject.dontDestroy = true;
+		}
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			foreach (GameObject go in EngineHost.objects.ToArray())
+				if (go.activeInHierarchy)
+					foreach (Component c in go.components)
+						if (c is T t && c) return t;
+			return null;
+		}
 		public override string ToString() { return name; }
 	}
 
 	public class Component : Object
 	{
-		public GameObject gameObject { get { throw new NotImplementedException(); } }
-		public Transform transform { get { throw new NotImplementedException(); } }
+		[NonSerialized] internal GameObject go;
+
+		public GameObject gameObject { get { return go; } }
+		public Transform transform { get { return go?.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
@@ -52,18 +89,38 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		public bool enabled { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-		public bool isActiveAndEnabled { get { throw new NotImplementedException(); } }
+		bool isEnabled = true;
+
+		/// <summary>Toggling runs OnEnable/OnDisable (for a MonoBehaviour active in the hierarchy).</summary>
+		public bool enabled
+		{
+			get { return isEnabled; }
+			set { if (isEnabled == value) return; isEnabled = value; if (this is MonoBehaviour mb) EngineHost.Refresh(mb); }
+		}
+		public bool isActiveAndEnabled { get { return isEnabled && go != null && go.activeInHierarchy; } }
 	}
 
-	public class Coroutine { }
+	/// <summary>A running coroutine: a stack of enumerators (nested ones on top) and what it waits for.</summary>
+	public class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal IEnumerator routine;
+		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal object wait;
+		internal int waitFrame;
+		internal double resumeAt;
+		internal bool done;
+	}
 
 	public class MonoBehaviour : Behaviour
 	{
-		public Coroutine StartCoroutine(IEnumerator routine) { throw new NotImplementedException(); }
-		public void StopCoroutine(IEnumerator routine) { throw new NotImplementedException(); }
-		public void StopCoroutine(Coroutine routine) { throw new NotImplementedException(); }
-		public void StopAllCoroutines() { throw new NotImplementedException(); }
+		[NonSerialized] internal bool awoken, isOn, started, startQueued;
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
+		/// <summary>Stops only the coroutine started with this same enumerator.</summary>
+		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, c => c.routine == routine); }
+		public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(this, c => c == routine); }
+		public void StopAllCoroutines() { EngineHost.StopCoroutines(this, c => true); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 }

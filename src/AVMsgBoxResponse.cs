@@ -1,0 +1,1 @@
+public enum AVMsgBoxResponse { YES, NO, OK }

@@ -1,0 +1,1 @@
+public enum AVMsgBoxType { OK, YES_NO }
