@@ -38,6 +38,7 @@ namespace UnityEngine
 		/// <summary>The asset at the path (no extension) that fits the type; null if there is none.</summary>
 		public static Object Load(string path, Type type)
 		{
+			if (hostAssets.TryGetValue(path, out Object given) && type.IsInstanceOfType(given)) return given;
 			string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
 			if (!Directory.Exists(dir)) return null;
 			string[] files = Directory.GetFiles(dir, Path.GetFileName(path) + ".*");
@@ -84,7 +85,10 @@ namespace UnityEngine
 				if (Load(p, typeof(T)) is T asset) found.Add(asset);
 			return found.ToArray();
 		}
-		internal static void Clear() { cache.Clear(); }
+		/// <summary>For the host: an asset that it builds in code, loaded under that path instead of the file there.</summary>
+		public static void HostAdd(string path, Object asset) { hostAssets[path] = asset; }
+		static readonly Dictionary<string, Object> hostAssets = new Dictionary<string, Object>();
+		internal static void Clear() { cache.Clear(); hostAssets.Clear(); }
 
 		static readonly JsonSerializerSettings settings = new JsonSerializerSettings {
 			ContractResolver = new UnityFields(),
