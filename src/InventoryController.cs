@@ -215,7 +215,7 @@ public class InventoryController : MonoBehaviour {
 	/// </summary>
 	public void SetPonyButton(Creature.CreatureType type, bool unlocked) {
 		if (unlocked) {
-			ponyButtons [type].GetComponentInChildren<RawImage> ().color = Color.white;
+			ponyButtons [type].GetComponentInChildren<RawImage> (true).color = Color.white;
 			PlaceCreature (type);
 		} else {
 			ponyButtons [type].GetComponentInChildren<RawImage> ().color = Color.black;
