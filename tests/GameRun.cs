@@ -77,5 +77,7 @@ public sealed class GameRun
 	{
 		Fps.transform.localRotation = Quaternion.Euler(0f, yaw, 0f);
 		Fps.cam.transform.localRotation = Quaternion.Euler(pitch, 0f, 0f);
+		// MouseLook keeps its own pitch and sets the camera from it every frame
+		Fps.mouseLook.Init(Fps.transform, Fps.cam.transform);
 	}
 }
