@@ -16,10 +16,10 @@ public static class HouseAdServer
 	{
 		lock (typeof(HouseAdServer)) {
 			if (listener != null) return BaseUrl;
-			listener = new HttpListener();
-			listener.Prefixes.Add(BaseUrl);
-			listener.Start();
-			HttpListener l = listener;
+			HttpListener l = new HttpListener();
+			l.Prefixes.Add(BaseUrl);
+			l.Start();
+			listener = l;
 			Task.Run(() => Serve(l));
 		}
 		return BaseUrl;
