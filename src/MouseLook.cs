@@ -11,7 +11,6 @@ public class MouseLook
 {
 	public float XSensitivity = 2f;
 	public float YSensitivity = 2f;
-	public bool clampVerticalRotation = true;
 	public float MinimumX = -90f;
 	public float MaximumX = 90f;
 
@@ -33,8 +32,7 @@ public class MouseLook
 		character.localRotation *= Quaternion.Euler(0f, yRot, 0f);
 
 		pitch -= xRot;
-		if (clampVerticalRotation)
-			pitch = Mathf.Max(MinimumX, Mathf.Min(MaximumX, pitch));
+		pitch = Mathf.Clamp(pitch, MinimumX, MaximumX);
 		camera.localRotation = Quaternion.Euler(pitch, 0f, 0f);
 	}
 }

@@ -1,4 +1,5 @@
 using TMPro;
+using UnityEngine;
 
 public static class UIUtils
 {
@@ -7,6 +8,11 @@ public static class UIUtils
 	/// </summary>
 	public static bool AnyInputActive()
 	{
-		return TMP_InputField.AnyFocused;
+		foreach (TMP_InputField field in Object.FindObjectsOfType<TMP_InputField>())
+		{
+			if (field.isFocused)
+				return true;
+		}
+		return false;
 	}
 }

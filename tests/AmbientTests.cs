@@ -4,11 +4,10 @@ using System.Reflection;
 using ControlFreak2;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class AmbientTests
 {
-	static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0f, v.z); }
-
 	static void Near(float expected, float actual) { Assert.InRange(actual, expected - 0.02f, expected + 0.02f); }
 
 	[Fact]

@@ -2,13 +2,12 @@ using System.Linq;
 using CydaTec;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>Jobs 4 and 5: digging and placing blocks, and the chunk's rules for edits and meshes.</summary>
 public class BlockTests
 {
 	static void Equip(GameRun run, string block) { run.Player.SetEquippedBlock(Resources.Load<BlockObj>("Blocks/" + block)); }
-
-	static bool HasChild(Chunk chunk, string name) { return Enumerable.Range(0, chunk.transform.childCount).Any(i => chunk.transform.GetChild(i).name == name); }
 
 	static bool HasFace(MeshData data, System.Func<Vector3, bool> on)
 	{

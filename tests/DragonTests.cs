@@ -1,38 +1,17 @@
-using System.Linq;
 using ControlFreak2;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class DragonTests
 {
-	/// <summary>Summons an unlocked dragon through its inventory button and the Summon prompt, and
-	/// runs until it has landed and become the target.</summary>
-	internal static AVAIController Summon(GameRun run, Creature.CreatureType type)
-	{
-		run.Tap("Inventory");
-		Scenes.Click(type.ToString());
-		Assert.Equal("Summon Dragon", Scenes.Get<TMPro.TextMeshProUGUI>("DialogTitle").text);
-		Scenes.Answer("YES");
-		run.Tap("Inventory");
-		AVAIController dragon = Dragons(run).Single(d => d.creature.Type == type);
-		run.Until(() => run.Manager.GetTargetPony() == dragon && dragon.transform.position.y < run.Fps.transform.position.y + 1f, 300, "summoned dragon landed and targeted");
-		return dragon;
-	}
-
-	internal static System.Collections.Generic.List<AVAIController> Dragons(GameRun run)
-	{
-		return Scenes.Get<CreatureManager>("CreatureManager").ActiveAIControllers;
-	}
-
-	static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0f, v.z); }
-
 	[Fact]
-	public void SummonedDragonWandersIsTargetedWithPanelAndMeterAndLoadsAfterQuit()
+	public void SummonedDragonWandersAndIsTargetedWithPanelAndMeter()
 	{
 		var run = new GameRun().Started();
-		Assert.Empty(Dragons(run));
+		Assert.Empty(run.Dragons);
 		Vector3 player = run.Fps.transform.position;
-		AVAIController dragon = Summon(run, Creature.CreatureType.AquaDragon);
+		AVAIController dragon = run.Summon(Creature.CreatureType.AquaDragon);
 		Assert.IsType<AVDragonController>(dragon);
 		Assert.False(string.IsNullOrEmpty(dragon.creature.CreatureName));
 		Assert.InRange(Vector3.Distance(Flat(dragon.transform.position), Flat(player)), 0f, 7.1f);
@@ -46,25 +25,14 @@ public class DragonTests
 		// It wanders on the ground
 		Vector3 landed = dragon.transform.position;
 		run.Until(() => Vector3.Distance(Flat(dragon.transform.position), Flat(landed)) > 1f, 300, "dragon wandered");
-
-		// Saved on quit, loaded at the next start
-		dragon.creature.Happiness = 0.25f;
-		Vector3 saved = dragon.transform.position;
-		Application.Quit();
-		var again = new GameRun(run.DataDir).Started();
-		AVAIController loaded = Dragons(again).Single();
-		Assert.Equal(Creature.CreatureType.AquaDragon, loaded.creature.Type);
-		Assert.Equal(0.25f, loaded.creature.Happiness);
-		Assert.Same(again.Manager, loaded.gameManager);
-		Assert.InRange(Vector3.Distance(Flat(loaded.transform.position), Flat(saved)), 0f, 4f);
 	}
 
 	[Fact]
 	public void NearestDragonWithin15IsTargetMountNeedsHalfHappinessAndTargetingStopsWhileMounted()
 	{
 		var run = new GameRun().Started();
-		AVAIController aqua = Summon(run, Creature.CreatureType.AquaDragon);
-		AVAIController banana = Summon(run, Creature.CreatureType.BananaDragon);
+		AVAIController aqua = run.Summon(Creature.CreatureType.AquaDragon);
+		AVAIController banana = run.Summon(Creature.CreatureType.BananaDragon);
 		Vector3 p = run.Fps.transform.position;
 		aqua.transform.position = p + new Vector3(4f, 0f, 0f);
 		banana.transform.position = p + new Vector3(0f, 0f, 8f);
@@ -109,7 +77,7 @@ public class DragonTests
 	public void MountedDragonFliesTheRiderWithFireButtonUntilDismount()
 	{
 		var run = new GameRun().Started();
-		AVAIController dragon = Summon(run, Creature.CreatureType.AquaDragon);
+		AVAIController dragon = run.Summon(Creature.CreatureType.AquaDragon);
 		dragon.creature.Happiness = 0.5f;
 		run.Frames(1);
 		run.Click("MountButton");
@@ -157,7 +125,7 @@ public class DragonTests
 	public void ChatScreenShowsTheDragonAndEachLineGetsAReplyAndHappiness()
 	{
 		var run = new GameRun().Started();
-		AVAIController dragon = Summon(run, Creature.CreatureType.BananaDragon);
+		AVAIController dragon = run.Summon(Creature.CreatureType.BananaDragon);
 		run.Click("ChatButton");
 		Assert.True(Scenes.Find("ChatScreen").activeSelf);
 		Assert.False(Scenes.Find("Controls").activeSelf);
@@ -196,7 +164,7 @@ public class DragonTests
 	public void ChatKeywordsNarrowBeforeBroadAndHappinessCapsAtOne()
 	{
 		var run = new GameRun().Started();
-		AVAIController dragon = Summon(run, Creature.CreatureType.AquaDragon);
+		AVAIController dragon = run.Summon(Creature.CreatureType.AquaDragon);
 		run.Click("ChatButton");
 		Assert.Equal("Continues running through the fields with their warlocks blowing in the wind", Say(run, "You are my lovely dragon"));
 		Assert.Equal("Loves you platonically", Say(run, "I LOVE you"));

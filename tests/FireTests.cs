@@ -3,6 +3,7 @@ using CydaTec;
 using ControlFreak2;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>Job 6: setting a flammable block alight from a mounted dragon; fire spreads and burns out.</summary>
 public class FireTests
@@ -41,7 +42,7 @@ public class FireTests
 		// below each block that burns away, until the fire spreads sideways
 		run.Until(() => Burning(world, 0, 19, 13), 30, "wood alight");
 		Chunk chunk = world.chunks[new WorldPos(0, 0, 10)];
-		Assert.Contains(Enumerable.Range(0, chunk.transform.childCount), i => chunk.transform.GetChild(i).name == "FIRE");
+		Assert.True(HasChild(chunk, "FIRE"));
 		run.Until(() => Enumerable.Range(16, 4).Any(y => Burning(world, 1, y, 13) || Burning(world, -1, y, 13) || Burning(world, 0, y, 12) || Burning(world, 0, y, 14)), 800, "fire spread");
 		CF2Input.SetButton("Fire", false);
 
@@ -51,7 +52,7 @@ public class FireTests
 		Assert.Contains(Enumerable.Range(16, 4), y => world.GetBlock(1, y, 13) is BlockAir || world.GetBlock(-1, y, 13) is BlockAir
 			|| world.GetBlock(0, y, 12) is BlockAir || world.GetBlock(0, y, 14) is BlockAir);
 		run.Frames(1);
-		Assert.DoesNotContain(Enumerable.Range(0, chunk.transform.childCount), i => chunk.transform.GetChild(i).name == "FIRE");
+		Assert.False(HasChild(chunk, "FIRE"));
 	}
 
 	[Fact]

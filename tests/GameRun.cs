@@ -1,7 +1,9 @@
 // Test helper: starts the game from its loader scene with the example's scene code, in a data
 // folder of its own, and drives it frame by frame as a player would.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using ControlFreak2;
 using UnityEngine;
 using Xunit;
@@ -33,6 +35,7 @@ public sealed class GameRun
 	public PlayerController Player { get { return Manager.GetPlayerController(); } }
 	public AVFirstPersonController Fps { get { return Player.firstPersonController; } }
 	public World World { get { return Scenes.Get<World>("World"); } }
+	public List<AVAIController> Dragons { get { return Scenes.Get<CreatureManager>("CreatureManager").ActiveAIControllers; } }
 
 	public void Frames(int n)
 	{
@@ -79,5 +82,44 @@ public sealed class GameRun
 		Fps.cam.transform.localRotation = Quaternion.Euler(pitch, 0f, 0f);
 		// MouseLook keeps its own pitch and sets the camera from it every frame
 		Fps.mouseLook.Init(Fps.transform, Fps.cam.transform);
+	}
+
+	/// <summary>Summons an unlocked dragon through its inventory button and the Summon prompt, and
+	/// runs until it has landed and become the target.</summary>
+	public AVAIController Summon(Creature.CreatureType type)
+	{
+		Tap("Inventory");
+		Scenes.Click(type.ToString());
+		Assert.Equal("Summon Dragon", DialogTitle());
+		Scenes.Answer("YES");
+		Tap("Inventory");
+		AVAIController dragon = Dragons.Single(d => d.creature.Type == type);
+		Until(() => Manager.GetTargetPony() == dragon && dragon.transform.position.y < Fps.transform.position.y + 1f, 300, "summoned dragon landed and targeted");
+		return dragon;
+	}
+
+	/// <summary>The open dialog's title, or null with none open.</summary>
+	public static string DialogTitle() { return AVMessageBox.IsShowingDialog() ? Scenes.Get<TMPro.TextMeshProUGUI>("DialogTitle").text : null; }
+
+	public static Dictionary<Creature.CreatureType, GameObject> DragonButtons()
+	{
+		return Scenes.Read<Dictionary<Creature.CreatureType, GameObject>>(Scenes.Get<InventoryController>("InventoryController"), "ponyButtons");
+	}
+
+	public static bool HasChild(Component parent, string name)
+	{
+		return Enumerable.Range(0, parent.transform.childCount).Any(i => parent.transform.GetChild(i).name == name);
+	}
+
+	public static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0f, v.z); }
+
+	/// <summary>What the game writes to the console (its log lines, opened URLs) while the action runs.</summary>
+	public static string Console(Action act)
+	{
+		var w = new StringWriter();
+		TextWriter old = System.Console.Out;
+		System.Console.SetOut(w);
+		try { act(); } finally { System.Console.SetOut(old); }
+		return w.ToString();
 	}
 }

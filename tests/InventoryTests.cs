@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 public class InventoryTests
 {
@@ -13,8 +14,6 @@ public class InventoryTests
 	}
 
 	static BlockUIItem Slot(int i) { return Scenes.Get<BlockUIItem>("Slot" + i); }
-
-	static string DialogTitle() { return AVMessageBox.IsShowingDialog() ? Scenes.Get<TMPro.TextMeshProUGUI>("DialogTitle").text : null; }
 
 	/// <summary>The videos still needed as the button's badge shows it, or null with no badge.</summary>
 	static string Badge(BlockObj.BlockType type)
@@ -76,7 +75,7 @@ public class InventoryTests
 	public void InventorySetupCompletesWithEarthAndEveryDragonButtonAnswers()
 	{
 		var run = new GameRun().Started();
-		var dragons = Scenes.Read<Dictionary<Creature.CreatureType, GameObject>>(Scenes.Get<InventoryController>("InventoryController"), "ponyButtons");
+		var dragons = DragonButtons();
 		Assert.Equal(System.Enum.GetValues(typeof(Creature.CreatureType)).Length, dragons.Count);
 		Assert.NotNull(Slot(0).CurrentBlock);
 		run.Tap("Inventory");
@@ -91,7 +90,7 @@ public class InventoryTests
 		// Earth has no prefab: summoning it places nothing; the two unlocked dragons came
 		run.Frames(1);
 		Assert.Equal(new[] { Creature.CreatureType.AquaDragon, Creature.CreatureType.BananaDragon },
-			DragonTests.Dragons(run).Select(d => d.creature.Type).OrderBy(t => t));
+			run.Dragons.Select(d => d.creature.Type).OrderBy(t => t));
 	}
 
 	[Fact]

@@ -109,6 +109,7 @@ public class PlayerTests
 		Assert.True(me.position.y < y - 1f, "dived");
 		Assert.True(me.position.z > -24f, "swam forward");
 		Assert.True(underwater.enabled);
+		Vector3 under = me.position;
 
 		// Holding Jump rises; near the surface it jumps out of the water
 		CF2Input.SetButton("Jump", true);
@@ -116,6 +117,16 @@ public class PlayerTests
 		Assert.True(me.position.y >= TerrainGen.waterHeight);
 		Assert.False(underwater.enabled);
 		Assert.True(drops.enabled);
+
+		// Back under and straight out again: the drops fade once more from the start, over about 1.9 s
+		CF2Input.SetButton("Jump", false);
+		me.position = under;
+		run.Frames(1);
+		Assert.False(drops.enabled);
+		me.position = new Vector3(0f, Standing, 10f);
+		run.Frames(80);
+		Assert.True(drops.enabled);
+		run.Until(() => !drops.enabled, 20, "drops faded");
 	}
 
 	[Fact]

@@ -6,13 +6,10 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 public class PluginTests
 {
-	static string Console(Action act) { return SettingsTests.Console(act); }
-
-	static string Dialog() { return AVMessageBox.IsShowingDialog() ? Scenes.Get<TMPro.TextMeshProUGUI>("DialogTitle").text : null; }
-
 	[Fact]
 	public void ClosingTheInventoryAsksForARatingOnceThenShowsInterstitialsAndBackOffersToQuit()
 	{
@@ -28,11 +25,11 @@ public class PluginTests
 
 		run.Tap("Inventory");
 		Assert.True(badge.activeSelf);
-		Assert.Equal("Having Fun?", Dialog());
+		Assert.Equal("Having Fun?", DialogTitle());
 		Scenes.Answer("YES");
-		Assert.Equal("Rate Me!", Dialog());
+		Assert.Equal("Rate Me!", DialogTitle());
 		Scenes.Answer("YES");
-		Assert.Null(Dialog());
+		Assert.Null(DialogTitle());
 		Assert.True(Serialization.GetRated());
 		Assert.True(Scenes.Read<float>(inventory, "timeSinceInterstital") >= 300f);
 
@@ -41,12 +38,12 @@ public class PluginTests
 		Assert.True(Scenes.Get<Toggle>("NewsTab").isOn);
 		Scenes.Set(inventory, "timeSinceRate", 300f);
 		run.Tap("Inventory");
-		Assert.Null(Dialog());
+		Assert.Null(DialogTitle());
 		Assert.True(Scenes.Read<float>(inventory, "timeSinceInterstital") < 1f);
 
 		Input.HostKeyDown(KeyCode.Escape);
 		run.Frames(1);
-		Assert.Equal("Quit?", Dialog());
+		Assert.Equal("Quit?", DialogTitle());
 		Scenes.Answer("NO");
 		run.Frames(1);
 		Assert.True(EngineHost.Running);
@@ -82,23 +79,24 @@ public class PluginTests
 		run.Tap("Inventory");
 		Func<string> offer = () => {
 			run.Click("Sand");
-			Assert.Equal("Free Blocks", Dialog());
+			Assert.Equal("Free Blocks", DialogTitle());
 			return Console(() => Scenes.Answer("YES"));
 		};
 		offer();
-		Assert.Equal("Video Ads", Dialog());
+		Assert.Equal("Video Ads", DialogTitle());
+		Assert.Equal("No Videos available, please try again later", Scenes.Get<TMPro.TextMeshProUGUI>("DialogMessage").text);
 		Scenes.Answer("OK");
 
 		Advertisement.TestMakeReady(ShowResult.Failed);
 		Assert.Contains("Ad Failed", offer());
 		Advertisement.TestMakeReady(ShowResult.Skipped);
 		Assert.Contains("Ad Skipped", offer());
-		Assert.Null(Dialog());
+		Assert.Null(DialogTitle());
 		Assert.Equal(0, Serialization.GetVideosWatched());
 
 		Advertisement.TestMakeReady(ShowResult.Finished);
 		offer();
-		Assert.Equal("Congratulations!", Dialog());
+		Assert.Equal("Congratulations!", DialogTitle());
 		Assert.Equal(1, Serialization.GetVideosWatched());
 	}
 

@@ -8,8 +8,6 @@ using Xunit;
 
 public class SaveTests
 {
-	static AVAIController[] Dragons() { return Scenes.Get<CreatureManager>("CreatureManager").ActiveAIControllers.ToArray(); }
-
 	[Fact]
 	public void QuitSavesEditsDragonsPositionAndSettingsForTheNextRun()
 	{
@@ -34,7 +32,7 @@ public class SaveTests
 		first.Click("Back");
 		first.Tap("Inventory");
 		first.Frames(100);
-		AVAIController dragon = Assert.Single(Dragons());
+		AVAIController dragon = Assert.Single(first.Dragons);
 		dragon.creature.Happiness = 0.6f;
 		Vector3 player = first.Fps.transform.position;
 		Application.Quit();
@@ -42,10 +40,11 @@ public class SaveTests
 		Assert.False(EngineHost.Running);
 
 		var second = new GameRun(first.DataDir);
-		second.Until(() => Dragons().Length > 0, 10, "saved dragon loaded");
-		AVAIController loaded = Assert.Single(Dragons());
+		second.Until(() => second.Dragons.Count > 0, 10, "saved dragon loaded");
+		AVAIController loaded = Assert.Single(second.Dragons);
 		Assert.Equal(Creature.CreatureType.AquaDragon, loaded.creature.Type);
 		Assert.Equal(0.6f, loaded.creature.Happiness);
+		Assert.Same(second.Manager, loaded.gameManager);
 		Assert.InRange(Vector3.Distance(loaded.transform.position, dragonAt), 0f, 2f);
 		Assert.Equal(player, second.Fps.transform.position);
 		second.Started();

@@ -3,19 +3,10 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
+using static GameRun;
 
 public class SettingsTests
 {
-	/// <summary>What the game writes to the console (its log lines, opened URLs) while the action runs.</summary>
-	internal static string Console(Action act)
-	{
-		var w = new StringWriter();
-		TextWriter old = System.Console.Out;
-		System.Console.SetOut(w);
-		try { act(); } finally { System.Console.SetOut(old); }
-		return w.ToString();
-	}
-
 	[Fact]
 	public void SettingsSetSoundAndViewDistanceShowTheVersionOpenTheLinksAndGoBack()
 	{

@@ -4,18 +4,17 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 public class VideoTests
 {
-	static string DialogTitle() { return AVMessageBox.IsShowingDialog() ? Scenes.Get<TMPro.TextMeshProUGUI>("DialogTitle").text : null; }
-
 	static string FlyTime() { return Scenes.Get<TMPro.TextMeshProUGUI>("FlyTime").text; }
 
 	[Fact]
 	public void LoveVideoGivesTheTargetDragonFullHappiness()
 	{
 		var run = new GameRun().Started();
-		AVAIController dragon = DragonTests.Summon(run, Creature.CreatureType.AquaDragon);
+		AVAIController dragon = run.Summon(Creature.CreatureType.AquaDragon);
 		Assert.False(Scenes.Find("MountButton").activeSelf);
 		run.Click("LoveButton");
 		Assert.Equal("Dragon Happiness", DialogTitle());
@@ -47,11 +46,10 @@ public class VideoTests
 
 		run.Click("EggTap");
 		Creature.CreatureType hatched = locked.Single(t => Serialization.GetCreatureUnlocked(t));
-		AVAIController summoned = DragonTests.Dragons(run).Single();
+		AVAIController summoned = run.Dragons.Single();
 		Assert.Equal(hatched, summoned.creature.Type);
 		Assert.InRange(Vector3.Distance(summoned.transform.position, run.Fps.transform.position), 0f, 15f);
-		var buttons = Scenes.Read<System.Collections.Generic.Dictionary<Creature.CreatureType, GameObject>>(Scenes.Get<InventoryController>("InventoryController"), "ponyButtons");
-		Assert.Equal(Color.white, buttons[hatched].GetComponent<RawImage>().color);
+		Assert.Equal(Color.white, DragonButtons()[hatched].GetComponent<RawImage>().color);
 		AVAIController shown = Scenes.Find("EggHolder").GetComponentInChildren<AVAIController>();
 		Assert.StartsWith(hatched.ToString(), shown.name);
 		Assert.Equal(shown.creature.CreatureName + "!", Scenes.Get<TMPro.TextMeshProUGUI>("EggTitle").text);
@@ -82,15 +80,6 @@ public class VideoTests
 		Assert.Equal("10:00", FlyTime());
 		run.Frames(25);
 		Assert.Equal("9:59", FlyTime());
-		// Flying: looking up and moving forward climbs
-		float startY = run.Fps.transform.position.y;
-		CF2Input.SetAxis("Mouse Y", 10f);
-		run.Frames(3);
-		CF2Input.SetAxis("Mouse Y", 0f);
-		CF2Input.SetAxis("Vertical", 1f);
-		run.Frames(25);
-		CF2Input.SetAxis("Vertical", 0f);
-		Assert.True(run.Fps.transform.position.y > startY + 2f);
 
 		// Near the end of the ten minutes: the game's countdown ends the flight
 		Scenes.Set(run.Player, "flyTimeRemaining", 1.5f);
@@ -106,41 +95,5 @@ public class VideoTests
 		run.Frames(1);
 		Assert.Equal("Flying", DialogTitle());
 		Assert.False(run.Fps.fly);
-	}
-
-	[Fact]
-	public void SkippedOrFailedVideoGrantsNothingAndWithNoVideoTheGameSaysSo()
-	{
-		var run = new GameRun().Started();
-		CF2Input.SetButton("Fly", true);
-		run.Frames(1);
-		Advertisement.TestMakeReady(ShowResult.Skipped);
-		Scenes.Answer("YES");
-		run.Frames(5);
-		Assert.False(run.Fps.fly);
-		Assert.Equal("", FlyTime());
-		Assert.Null(DialogTitle());
-		CF2Input.SetButton("Fly", false);
-
-		AVAIController dragon = DragonTests.Summon(run, Creature.CreatureType.BananaDragon);
-		run.Click("LoveButton");
-		Advertisement.TestMakeReady(ShowResult.Failed);
-		Scenes.Answer("YES");
-		Assert.Equal(0f, dragon.creature.Happiness);
-		Assert.Null(DialogTitle());
-
-		// No video ready
-		run.Tap("Inventory");
-		run.Click("Door");
-		Scenes.Answer("YES");
-		Assert.Equal("Video Ads", DialogTitle());
-		Assert.Equal("No Videos available, please try again later", Scenes.Get<TMPro.TextMeshProUGUI>("DialogMessage").text);
-		Scenes.Answer("OK");
-		Assert.Equal(0, Serialization.GetVideosWatched());
-		run.Click("HatchButton");
-		Scenes.Answer("YES");
-		Assert.Equal("Video Ads", DialogTitle());
-		Scenes.Answer("OK");
-		Assert.False(Scenes.Find("EggMenu").activeSelf);
 	}
 }

@@ -26,9 +26,7 @@ namespace TMPro
 		static TMP_InputField() { EngineHost.Resetting += () => focused = null; }
 
 		/// <summary>For the host: the field that has focus, or null.</summary>
-		public static TMP_InputField Focused { get { return AnyFocused ? focused : null; } }
-		/// <summary>True while a text field has focus (UIUtils.AnyInputActive).</summary>
-		public static bool AnyFocused { get { return focused != null; } }
+		public static TMP_InputField Focused { get { return focused; } }
 
 		public bool isFocused { get { return focused == this; } }
 

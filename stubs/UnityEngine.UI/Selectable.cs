@@ -57,7 +57,7 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public void OnSubmit(BaseEventData eventData) { if (isActiveAndEnabled) Press(); }
+		public void OnSubmit(BaseEventData eventData) { HostClick(); }
 
 		protected override void Press() { isOn = !isOn; }
 	}

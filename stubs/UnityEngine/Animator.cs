@@ -1,14 +1,12 @@
 // Plain stand-in for Unity's Animator and ParticleSystem, which can't be had here: nothing
-// animates; the Animator keeps the parameters it is given, the ParticleSystem whether it plays.
+// animates; the Animator keeps the parameters it is given.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class Animator : Behaviour
 	{
-		Dictionary<int, object> parameters;
-
-		Dictionary<int, object> Parameters { get { return parameters ?? (parameters = new Dictionary<int, object>()); } }
+		readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
 
 		/// <summary>A stable hash of the name (FNV-1a), the same in every run.</summary>
 		public static int StringToHash(string name)
@@ -18,17 +16,9 @@ namespace UnityEngine
 			return (int)h;
 		}
 
-		public void SetInteger(string name, int value) { Parameters[StringToHash(name)] = value; }
-		public int GetInteger(string name) { object v; return Parameters.TryGetValue(StringToHash(name), out v) ? (int)v : 0; }
-		public void SetTrigger(int id) { Parameters[id] = true; }
+		public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
+		public void SetTrigger(int id) { parameters[id] = true; }
 	}
 
-	public class ParticleSystem : Component
-	{
-		bool playing;
-
-		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
-	}
+	public class ParticleSystem : Component { }
 }

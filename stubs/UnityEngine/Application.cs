@@ -32,15 +32,12 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 	}
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public static class SceneManager
-	{
-		public static void LoadScene(string sceneName) { EngineHost.LoadScene(sceneName); }
-	}
+	/// <summary>Empty: the game's scripts import this namespace but call nothing in it.</summary>
+	public static class SceneManager { }
 }

@@ -39,7 +39,7 @@ namespace UnityEngine
 		protected internal override void OnDetached() { all.Remove(this); }
 	}
 
-	public enum LightType { Spot, Directional, Point, Area }
+	public enum LightType { Point }
 
 	public class Light : Behaviour
 	{

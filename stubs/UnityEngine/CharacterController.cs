@@ -12,14 +12,8 @@ namespace UnityEngine
 
 	public class ControllerColliderHit
 	{
-		public CharacterController controller { get; internal set; }
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
-		public Vector3 moveDirection { get; internal set; }
-		public float moveLength { get; internal set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public class CharacterController : Collider
@@ -29,10 +23,8 @@ namespace UnityEngine
 
 		public float radius { get; set; } = 0.5f;
 		public float height { get; set; } = 2f;
-		public Vector3 center { get; set; }
 		public Vector3 velocity { get; private set; }
 		public bool isGrounded { get; private set; }
-		public CollisionFlags collisionFlags { get; private set; }
 
 		public CollisionFlags Move(Vector3 motion)
 		{
@@ -41,7 +33,7 @@ namespace UnityEngine
 			Vector3 ext = new Vector3(radius, Math.Max(height * 0.5f, radius), radius) * 1.2f + Vector3.one * motion.magnitude;
 			near.Clear();
 			foreach (Collider col in Physics.colliders)
-				if (col != this && !col.isTrigger && col.MayTouch(start + center - ext, start + center + ext)) near.Add(col);
+				if (col != this && !col.isTrigger && col.MayTouch(start - ext, start + ext)) near.Add(col);
 			CollisionFlags flags = CollisionFlags.None;
 			Vector3 side = new Vector3(motion.x, 0, motion.z);
 			// Horizontal first, then what is left slides along the wall that stopped it.
@@ -62,7 +54,6 @@ namespace UnityEngine
 				if (hit.collider != null) flags |= motion.y < 0 ? CollisionFlags.Below : CollisionFlags.Above;
 			}
 			velocity = Time.deltaTime > 0 ? (transform.position - start) / Time.deltaTime : Vector3.zero;
-			collisionFlags = flags;
 			isGrounded = (flags & CollisionFlags.Below) != 0;
 			return flags;
 		}
@@ -73,7 +64,7 @@ namespace UnityEngine
 		{
 			float length = motion.magnitude;
 			Vector3 dir = motion / length;
-			Vector3 c = transform.position + center;
+			Vector3 c = transform.position;
 			float half = Math.Max(height * 0.5f, radius);
 			var origins = new List<Vector3>();
 			var reach = new List<float>();
@@ -104,8 +95,7 @@ namespace UnityEngine
 				}
 			}
 			if (stop.collider != null)
-				gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { controller = this, collider = stop.collider,
-					point = stop.point, normal = stop.normal, moveDirection = dir, moveLength = allowed }, SendMessageOptions.DontRequireReceiver);
+				gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = stop.collider, point = stop.point }, SendMessageOptions.DontRequireReceiver);
 			return allowed;
 		}
 	}

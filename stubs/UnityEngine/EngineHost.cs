@@ -18,7 +18,7 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<(Object obj, double at)> doomed = new List<(Object, double)>();
+		static readonly List<Object> doomed = new List<Object>();
 		static readonly List<(string name, AsyncOperation op)> pendingLoads = new List<(string, AsyncOperation)>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
@@ -28,10 +28,12 @@ namespace UnityEngine
 		internal static int frameCount;
 		internal static bool inFixedUpdate;
 
-		/// <summary>Registers the code that builds a scene's objects; Application.LoadLevelAsync / SceneManager.LoadScene build it.</summary>
+		/// <summary>Registers the code that builds a scene's objects; Application.LoadLevelAsync / LoadScene build it.</summary>
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
-		/// <summary>A prefab asset root: outside the scene, no messages, ignored by physics; Instantiate of it makes a live object.</summary>
-		/// <summary>Pass typeof(RectTransform) for a UI prefab; other component types are added to the root.</summary>
+		/// <summary>
+		/// A prefab asset root: outside the scene, no messages, ignored by physics; Instantiate of it makes a live object.
+		/// Pass typeof(RectTransform) for a UI prefab; other component types are added to the root.
+		/// </summary>
 		public static GameObject CreatePrefab(string name, params Type[] components)
 		{
 			bool rect = components != null && Array.IndexOf(components, typeof(RectTransform)) >= 0;
@@ -95,8 +97,9 @@ namespace UnityEngine
 			RunCoroutines(false);
 			Send("LateUpdate");
 			RunCoroutines(true);
-			foreach (var d in doomed.ToArray())
-				if (d.at <= time + 1e-6) { doomed.Remove(d); DestroyNow(d.obj); }
+			Object[] due = doomed.ToArray();
+			doomed.Clear();
+			foreach (Object d in due) DestroyNow(d);
 			objects.RemoveAll(o => o.destroyed);
 			behaviours.RemoveAll(b => b.destroyed);
 			coroutines.RemoveAll(c => c.done);
@@ -297,9 +300,9 @@ namespace UnityEngine
 
 		// ---- destruction ----
 
-		internal static void DestroyLater(Object obj, float delay)
+		internal static void DestroyLater(Object obj)
 		{
-			if (!ReferenceEquals(obj, null)) doomed.Add((obj, time + delay));
+			if (!ReferenceEquals(obj, null)) doomed.Add(obj);
 		}
 		internal static void DestroyNow(Object obj)
 		{

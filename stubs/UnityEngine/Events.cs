@@ -14,7 +14,6 @@ namespace UnityEngine.Events
 		private UnityAction calls;
 
 		public void AddListener(UnityAction call) { calls += call; }
-		public void RemoveAllListeners() { calls = null; }
 		public void Invoke() { if (calls != null) calls(); }
 	}
 
@@ -24,7 +23,6 @@ namespace UnityEngine.Events
 		private UnityAction<T0> calls;
 
 		public void AddListener(UnityAction<T0> call) { calls += call; }
-		public void RemoveAllListeners() { calls = null; }
 		public void Invoke(T0 arg0) { if (calls != null) calls(arg0); }
 	}
 }

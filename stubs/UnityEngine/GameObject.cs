@@ -119,12 +119,5 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject go in EngineHost.objects)
-				if (go.name == name && go.activeInHierarchy) return go;
-			return null;
-		}
 	}
 }

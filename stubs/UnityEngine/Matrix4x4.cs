@@ -11,8 +11,6 @@ namespace UnityEngine
 
 		Matrix4x4(N.Matrix4x4 m) { this.m = m; }
 
-		public static Matrix4x4 identity { get { return new Matrix4x4(N.Matrix4x4.Identity); } }
-
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			return new Matrix4x4(N.Matrix4x4.CreateScale(s.x, s.y, s.z)
@@ -25,11 +23,6 @@ namespace UnityEngine
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) { return new Matrix4x4(b.m * a.m); }
 
 		public Vector3 MultiplyPoint3x4(Vector3 p) { return V(N.Vector3.Transform(new N.Vector3(p.x, p.y, p.z), m)); }
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			N.Vector4 r = N.Vector4.Transform(new N.Vector3(p.x, p.y, p.z), m);
-			return new Vector3(r.X / r.W, r.Y / r.W, r.Z / r.W);
-		}
 		public Vector3 MultiplyVector(Vector3 v) { return V(N.Vector3.TransformNormal(new N.Vector3(v.x, v.y, v.z), m)); }
 
 		static Vector3 V(N.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }

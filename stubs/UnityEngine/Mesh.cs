@@ -33,7 +33,7 @@ namespace UnityEngine
 				Vector3[] cv = c.mesh.vertices;
 				Vector2[] cu = c.mesh.uv;
 				for (int i = 0; i < cv.Length; i++) {
-					v.Add(c.transform.MultiplyPoint(cv[i]));
+					v.Add(c.transform.MultiplyPoint3x4(cv[i]));
 					u.Add(i < cu.Length ? cu[i] : Vector2.zero);
 				}
 				foreach (int i in c.mesh.triangles) t.Add(start + i);

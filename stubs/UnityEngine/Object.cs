@@ -9,8 +9,6 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int lastId;
-		[NonSerialized] readonly int id = ++lastId;
 		[NonSerialized] string objectName;
 		[NonSerialized] internal bool destroyed;
 
@@ -20,7 +18,6 @@ namespace UnityEngine
 			get { return this is Component c && (object)c.go != null ? c.go.name : objectName; }
 			set { if (this is Component c && (object)c.go != null) c.go.name = value; else objectName = value; }
 		}
-		public int GetInstanceID() { return id; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
@@ -32,9 +29,17 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public override bool Equals(object other) { return base.Equals(other); }
-		public override int GetHashCode() { return base.GetHashCode(); }
 
+		/// <summary>The components of type T on objects active in the scene.</summary>
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			var found = new List<T>();
+			foreach (GameObject go in EngineHost.objects)
+				if (go.activeInHierarchy)
+					foreach (Component c in go.components)
+						if (c is T t && !c.destroyed) found.Add(t);
+			return found.ToArray();
+		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null, false, Vector3.zero, Quaternion.identity); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineHost.Clone(original, parent, false, Vector3.zero, Quaternion.identity); }
 		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
@@ -44,24 +49,13 @@ namespace UnityEngine
 			return (T)EngineHost.Clone(original, parent, t != null, t != null ? t.position : Vector3.zero, t != null ? t.rotation : Quaternion.identity);
 		}
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)EngineHost.Clone(original, null, true, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)EngineHost.Clone(original, parent, true, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return EngineHost.Clone(original, null, true, position, rotation); }
 		/// <summary>Destroyed at the end of the frame.</summary>
-		public static void Destroy(Object obj) { EngineHost.DestroyLater(obj, 0f); }
-		public static void Destroy(Object obj, float t) { EngineHost.DestroyLater(obj, t); }
+		public static void Destroy(Object obj) { EngineHost.DestroyLater(obj); }
 		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go) go.transform.root.gameObject.dontDestroy = true;
-		}
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			foreach (GameObject go in EngineHost.objects.ToArray())
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (c is T t && c) return t;
-			return null;
 		}
 		public override string ToString() { return name; }
 	}
@@ -72,13 +66,10 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go?.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
 
 		/// <summary>For the stand-ins: called once the component is attached to its GameObject (AddComponent or a clone).</summary>
@@ -120,7 +111,5 @@ namespace UnityEngine
 		/// <summary>Stops only the coroutine started with this same enumerator.</summary>
 		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, c => c.routine == routine); }
 		public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(this, c => c == routine); }
-		public void StopAllCoroutines() { EngineHost.StopCoroutines(this, c => true); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -69,6 +69,5 @@ namespace UnityEngine
 
 		static Quaternion From(N.Quaternion q) { return new Quaternion(q.X, q.Y, q.Z, q.W); }
 		static float Deg360(float rad) { float d = rad * Mathf.Rad2Deg % 360f; d = d < 0 ? d + 360f : d; return d >= 360f ? 0 : d + 0f; }
-		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w); }
 	}
 }

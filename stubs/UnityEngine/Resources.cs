@@ -15,10 +15,7 @@ using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
 {
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
-	}
+	public class ScriptableObject : Object { }
 
 	public class TextAsset : Object
 	{
