@@ -124,6 +124,8 @@ public class AmbientTests
 	{
 		var run = new GameRun().Started();
 		var needle = Scenes.Get<RectTransform>("CompassNeedle");
+		// At the spawn point, right above the mark, facing north: the needle points straight up
+		Assert.Equal(0, System.Math.Round(needle.localRotation.eulerAngles.z) % 360);
 		// Walk north, away from the mark at (0, 0, 10): it lies behind
 		CF2Input.SetAxis("Vertical", 1f);
 		run.Frames(60);

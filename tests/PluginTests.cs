@@ -16,8 +16,9 @@ public class PluginTests
 		var run = new GameRun().Started();
 		var inventory = Scenes.Get<InventoryController>("InventoryController");
 		GameObject badge = Scenes.Find("ExclamationMark");
-		// Five minutes of play, the inventory open: the news badge waits for it to close
+		// Five minutes of play, the inventory open on NEWS: the news badge waits for it to close
 		run.Tap("Inventory");
+		Scenes.Click("NewsTab");
 		foreach (string timer in new[] { "timeSinceRate", "timeSinceInterstital", "timeSinceNews" })
 			Scenes.Set(inventory, timer, 300f);
 		run.Frames(1);

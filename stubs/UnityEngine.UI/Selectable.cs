@@ -2,6 +2,7 @@
 // had here. The host clicks a control with HostClick, which acts only while the control is active
 // and enabled, as a tap would.
 using System;
+using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -44,8 +45,9 @@ namespace UnityEngine.UI
 
 		public ToggleEvent onValueChanged = new ToggleEvent();
 		private bool m_IsOn;
+		private ToggleGroup m_Group;
 
-		/// <summary>Setting a new value raises onValueChanged.</summary>
+		/// <summary>Setting a new value raises onValueChanged; one turned on turns the others of its group off.</summary>
 		public bool isOn {
 			get { return m_IsOn; }
 			set {
@@ -53,13 +55,39 @@ namespace UnityEngine.UI
 					return;
 				}
 				m_IsOn = value;
+				if (value && m_Group != null) {
+					foreach (Toggle other in m_Group.toggles.ToArray()) {
+						if (other != this) {
+							other.isOn = false;
+						}
+					}
+				}
 				onValueChanged.Invoke(value);
+			}
+		}
+
+		public ToggleGroup group {
+			set {
+				m_Group?.toggles.Remove(this);
+				m_Group = value;
+				m_Group?.toggles.Add(this);
 			}
 		}
 
 		public void OnSubmit(BaseEventData eventData) { HostClick(); }
 
-		protected override void Press() { isOn = !isOn; }
+		/// <summary>In a group a toggle that is on stays on: switch-off is not allowed.</summary>
+		protected override void Press() {
+			if (!m_IsOn || m_Group == null) {
+				isOn = !isOn;
+			}
+		}
+	}
+
+	/// <summary>Toggles of which one is on.</summary>
+	public class ToggleGroup : MonoBehaviour
+	{
+		[NonSerialized] internal readonly List<Toggle> toggles = new List<Toggle>();
 	}
 
 	public class ScrollRect : MonoBehaviour

@@ -44,7 +44,11 @@ namespace UnityEngine
 			Vector3 f = forward.normalized;
 			if (f == Vector3.zero) return identity;
 			Vector3 r = Vector3.Cross(upwards, f).normalized;
-			if (r == Vector3.zero) r = Vector3.Cross(Math.Abs(f.y) < 0.9f ? Vector3.up : Vector3.right, f).normalized;
+			if (r == Vector3.zero) {
+				// Colinear with upwards: as FromToRotation(Vector3.forward, f), the shortest turn.
+				Vector3 c = Vector3.Cross(Vector3.forward, f);
+				return f.z < -0.99999f ? new Quaternion(0, 1, 0, 0) : From(N.Quaternion.Normalize(new N.Quaternion(c.x, c.y, c.z, 1 + f.z)));
+			}
 			Vector3 u = Vector3.Cross(f, r);
 			N.Matrix4x4 m = new N.Matrix4x4(r.x, r.y, r.z, 0, u.x, u.y, u.z, 0, f.x, f.y, f.z, 0, 0, 0, 0, 1);
 			return From(N.Quaternion.Normalize(N.Quaternion.CreateFromRotationMatrix(m)));
