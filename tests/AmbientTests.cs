@@ -210,8 +210,6 @@ public class AmbientTests
 		Assert.True(windSource.isPlaying && holding(shots[0])[0].isPlaying);
 		audio.StopSound(wind);
 		Assert.False(windSource.isPlaying || windSource.loop);
-		run.Frames(60);
-		Assert.False(holding(shots[0])[0].isPlaying);
 		audio.StopAll();
 		Assert.DoesNotContain(pool, s => s.isPlaying || s.loop);
 

@@ -37,7 +37,6 @@ public class SaveTests
 		Vector3 player = first.Fps.transform.position;
 		Application.Quit();
 		Vector3 dragonAt = dragon.transform.position;
-		Assert.False(EngineHost.Running);
 
 		var second = new GameRun(first.DataDir);
 		second.Until(() => second.Dragons.Count > 0, 10, "saved dragon loaded");

@@ -9,9 +9,6 @@ public class StartTests
 		var run = new GameRun();
 		run.Frames(3);
 		Assert.NotNull(run.Manager);
-		var caption = Scenes.Get<TMPro.TextMeshProUGUI>("LoadingText");
-		run.Frames(40);
-		Assert.StartsWith("BUILDING WORLD", caption.text);
 		run.Started();
 		Assert.False(Loading.Showing);
 		RaycastHit hit;

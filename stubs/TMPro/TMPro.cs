@@ -1,5 +1,5 @@
 // Plain stand-in for TextMesh Pro (TextMeshProUGUI, TMP_InputField), which can't be had here.
-// Nothing is drawn. A field has focus after Select or a host click; HostType types into it and
+// Nothing is drawn. A field has focus after a host click; HostType types into it and
 // ends the edit.
 using System;
 using UnityEngine;
@@ -29,8 +29,6 @@ namespace TMPro
 		public static TMP_InputField Focused { get { return focused; } }
 
 		public bool isFocused { get { return focused == this; } }
-
-		public override void Select() { if (isActiveAndEnabled) focused = this; }
 
 		protected override void Press() { focused = this; }
 

@@ -1,13 +1,9 @@
 // Plain stand-in for Unity's Animator and ParticleSystem, which can't be had here: nothing
-// animates; the Animator keeps the parameters it is given.
-using System.Collections.Generic;
-
+// animates, so the Animator's parameters change nothing.
 namespace UnityEngine
 {
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
-
 		/// <summary>A stable hash of the name (FNV-1a), the same in every run.</summary>
 		public static int StringToHash(string name)
 		{
@@ -16,8 +12,8 @@ namespace UnityEngine
 			return (int)h;
 		}
 
-		public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
-		public void SetTrigger(int id) { parameters[id] = true; }
+		public void SetInteger(string name, int value) { }
+		public void SetTrigger(int id) { }
 	}
 
 	public class ParticleSystem : Component { }

@@ -15,7 +15,6 @@ namespace UnityEngine
 
 		public RenderTexture targetTexture { get; set; }
 		public float farClipPlane { get; set; } = 1000f;
-		public float fieldOfView { get; set; } = 60f;
 		public Color backgroundColor { get; set; }
 
 		/// <summary>The first enabled, active camera tagged MainCamera.</summary>
@@ -26,10 +25,10 @@ namespace UnityEngine
 
 		public void Render() { }
 
-		/// <summary>The ray from the camera through a screen pixel (the screen centre gives the forward ray).</summary>
+		/// <summary>The ray from the camera through a screen pixel (the screen centre gives the forward ray), at Unity's default 60° field of view.</summary>
 		public Ray ScreenPointToRay(Vector3 pos)
 		{
-			float tan = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float tan = (float)Math.Tan(30f * Mathf.Deg2Rad);
 			float h = Math.Max(1, Screen.height), w = Math.Max(1, Screen.width);
 			float dx = (2f * pos.x / w - 1f) * tan * w / h, dy = (2f * pos.y / h - 1f) * tan;
 			return new Ray(transform.position, transform.forward + transform.right * dx + transform.up * dy);

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -41,18 +40,14 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			download = client.GetByteArrayAsync(url);
 		}
-		public string url { get; }
-		public bool isDone { get { return download.IsCompleted; } }
-		public override bool keepWaiting { get { return !isDone; } }
+		public override bool keepWaiting { get { return !download.IsCompleted; } }
 		public string error
 		{
 			get { return download.IsFaulted ? download.Exception.GetBaseException().Message : download.IsCanceled ? "canceled" : null; }
 		}
 		public byte[] bytes { get { return download.IsCompletedSuccessfully ? download.Result : new byte[0]; } }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
 		public void Dispose() { }
 	}

@@ -12,7 +12,7 @@ namespace UnityEngine
 	public static class EngineHost
 	{
 		/// <summary>Game time that one frame advances (Time.deltaTime). FixedUpdate runs every Time.fixedDeltaTime (0.02 s).</summary>
-		public static float FrameTime = 0.02f;
+		internal const float FrameTime = 0.02f;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -136,7 +136,7 @@ namespace UnityEngine
 			objects.Clear(); behaviours.Clear(); startQueue.Clear(); coroutines.Clear();
 			doomed.Clear(); pendingLoads.Clear(); scenes.Clear();
 			building = 0; running = true;
-			time = fixedTime = 0; frameCount = 0; inFixedUpdate = false; FrameTime = 0.02f;
+			time = fixedTime = 0; frameCount = 0; inFixedUpdate = false;
 			Input.Clear();
 			Resources.Clear();
 			PlayerPrefs.Clear();

@@ -69,11 +69,6 @@ namespace UnityEngine
 				}
 				return sharedMesh;
 			}
-			set
-			{
-				sharedMesh = value;
-				if (value != null) value.owner = this;
-			}
 		}
 	}
 
@@ -104,7 +99,7 @@ namespace UnityEngine
 		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
 		internal Material() { }
-		public Material(Material source) { name = source.name; offsets = new Dictionary<string, Vector2>(source.offsets); }
+		internal Material(Material source) { name = source.name; offsets = new Dictionary<string, Vector2>(source.offsets); }
 
 		public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
 		public Vector2 GetTextureOffset(string name) { Vector2 v; return offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
