@@ -56,7 +56,7 @@ namespace UnityEngine.UI
 				}
 				m_IsOn = value;
 				if (value && m_Group != null) {
-					foreach (Toggle other in m_Group.toggles.ToArray()) {
+					foreach (Toggle other in m_Group.toggles) {
 						if (other != this) {
 							other.isOn = false;
 						}
