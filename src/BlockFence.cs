@@ -203,8 +203,8 @@ public class BlockFence : Block
     }
     public override void OnDestroy()
     {
-        // Clears links that point at this fence, so the other fences search again on their next
-        // build.
+        // Clears links that point at this fence and flags their chunks, so the other fences drop
+        // their panels and search again on their next build.
         foreach(BlockFence fence in fenceList)
         {
             if(fence != this)
@@ -212,6 +212,8 @@ public class BlockFence : Block
                 if(fence.targetFence == this)
                 {
                     fence.targetFence = null;
+                    if(fence.chunk != null)
+                        fence.chunk.updateFromUser = true;
                 }
             }
         }

@@ -32,7 +32,7 @@ public static class Serialization {
 		saveFile += FileName(chunk.worldPos);
 						
 		IFormatter formatter = new BinaryFormatter();
-		Stream stream = new FileStream(saveFile, FileMode.Create, FileAccess.Write, FileShare.None);
+		using Stream stream = new FileStream(saveFile, FileMode.Create, FileAccess.Write, FileShare.None);
 		formatter.Serialize(stream, blockData);
 		stream.Close();
 	}
@@ -45,7 +45,7 @@ public static class Serialization {
 			saveFile += "creature.bin";
 							
 			IFormatter formatter = new BinaryFormatter();
-			Stream stream = new FileStream(saveFile, FileMode.Create, FileAccess.Write, FileShare.None);
+			using Stream stream = new FileStream(saveFile, FileMode.Create, FileAccess.Write, FileShare.None);
 			formatter.Serialize(stream, blockData);
 			stream.Close();
 		}
@@ -80,7 +80,7 @@ public static class Serialization {
 			}
 		} else {
 			IFormatter formatter = new BinaryFormatter();
-			Stream stream = new FileStream(loadFile, FileMode.Open);
+			using Stream stream = new FileStream(loadFile, FileMode.Open);
 			Save blockData = (Save)formatter.Deserialize(stream);
 			foreach (KeyValuePair<WorldPos, Block> entry in blockData.blocks) {
 				int height = entry.Key.y;
@@ -120,7 +120,7 @@ public static class Serialization {
 			}
 		} else {
 			IFormatter formatter = new BinaryFormatter();
-			Stream stream = new FileStream(loadFile, FileMode.Open);
+			using Stream stream = new FileStream(loadFile, FileMode.Open);
 			Save creatureData = (Save)formatter.Deserialize(stream);
 			List<Creature> returnList = new List<Creature>();
 			Debug.Log("LOAD PONIE " + creatureData.creatures);

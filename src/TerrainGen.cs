@@ -228,7 +228,7 @@ public class TerrainGen
 						// PINE TREE
 						if(treeHeight < pineGen)
 						{
-							GenerateTree(x, y+1, z, chunk, pineGen, treeHeight, false, true);
+							GenerateTree(x, y+1, z, chunk, pineGen, treeHeight, true, false);
 						}
 						// NORMAL TREE
 						else if(treeHeight <= treeGen + pineGen)
@@ -248,7 +248,7 @@ public class TerrainGen
 					{
 						if(treeHeight < grassGen)
 						{
-							GenerateTree(x, y+1, z, chunk, grassGen, treeHeight, true);
+							GenerateTree(x, y+1, z, chunk, grassGen, treeHeight, false, true);
 						}
 					}
 					// WATER GRASS

@@ -196,5 +196,56 @@ public class BlockTests
 		world.SetBlockFromUser(0, 15, 11, new BlockAir());
 		run.Frames(1);
 		Assert.Empty(chunk.waterFilter.mesh.vertices);
+		// Water set in the air above the ground raises its column, so it is drawn too
+		world.SetBlockFromUser(7, 20, 13, new BlockWater());
+		run.Frames(1);
+		Assert.Equal(4, chunk.waterFilter.mesh.vertices.Length);
+
+		// Without a transparent filter, glass still joins the collider
+		chunk.transparentFilter = null;
+		world.SetBlockFromUser(2, 15, 17, new BlockGlass());
+		run.Frames(1);
+		RaycastHit hit;
+		Assert.True(Physics.Raycast(new Vector3(2f, 20f, 17f), Vector3.down, out hit, 10f, 1 << Scenes.VoxelLayer));
+		Assert.Equal(16.5f, hit.point.y, 2);
+	}
+
+	[Fact]
+	public void AUserEditIsNotUndoneByARebuildStillRunningFromBeforeIt()
+	{
+		var run = new GameRun().Started();
+		World world = run.World;
+		Chunk chunk = world.chunks[new WorldPos(10, 0, 10)];
+		int top = Enumerable.Range(1, 60).Last(y => world.GetBlock(10, y, 10) != null && !(world.GetBlock(10, y, 10) is BlockAir));
+		// A rebuild runs over several frames; its first frame has passed the column at (10, 10)...
+		chunk.update = true;
+		run.Frames(1);
+		// ...when that column's top block is dug: the edit shows at once and stays
+		world.SetBlockFromUser(10, top, 10, new BlockAir());
+		run.Frames(100);
+		RaycastHit hit;
+		Assert.True(Physics.Raycast(new Vector3(10f, top + 5f, 10f), Vector3.down, out hit, 60f, 1 << Scenes.VoxelLayer));
+		Assert.True(hit.point.y < top - 0.4f, "dug block still in the collider");
+	}
+
+	[Fact]
+	public void AFenceLinksToANearbyPostAndDropsThePanelsWhenThePostGoes()
+	{
+		var run = new GameRun().Started();
+		World world = run.World;
+		Chunk far = world.chunks[new WorldPos(10, 0, 10)];
+		world.SetBlockFromUser(8, 16, 13, new BlockFence());
+		run.Frames(1);
+		Assert.IsType<BlockFence>(world.GetBlock(8, 16, 13));
+		int post = far.transparentFilter.mesh.vertices.Length;
+		// A post three cells away in the next chunk links to it with two panels
+		world.SetBlockFromUser(11, 16, 13, new BlockFence());
+		run.Frames(2);
+		Assert.IsType<BlockFence>(world.GetBlock(11, 16, 13));
+		Assert.Equal(post + 24 + 8, far.transparentFilter.mesh.vertices.Length);
+		// The first post goes: the linked chunk is rebuilt without the panels
+		world.SetBlockFromUser(8, 16, 13, new BlockAir());
+		run.Frames(2);
+		Assert.Equal(post + 24, far.transparentFilter.mesh.vertices.Length);
 	}
 }

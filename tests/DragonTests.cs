@@ -32,8 +32,9 @@ public class DragonTests
 	{
 		var run = new GameRun().Started();
 		AVAIController aqua = run.Summon(Creature.CreatureType.AquaDragon);
-		AVAIController banana = run.Summon(Creature.CreatureType.BananaDragon);
 		Vector3 p = run.Fps.transform.position;
+		aqua.transform.position = p + new Vector3(30f, 0f, 0f);
+		AVAIController banana = run.Summon(Creature.CreatureType.BananaDragon);
 		aqua.transform.position = p + new Vector3(4f, 0f, 0f);
 		banana.transform.position = p + new Vector3(0f, 0f, 8f);
 		run.Frames(1);

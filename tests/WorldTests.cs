@@ -11,7 +11,7 @@ public class WorldTests
 	static readonly Type[] Ground = { typeof(Block), typeof(BlockSand), typeof(BlockGravel), typeof(BlockGravelGrass), typeof(BlockRockyEarth),
 		typeof(BlockSnowGrass), typeof(BlockGrass), typeof(BlockSnow), typeof(BlockLava), typeof(BlockLavaSmoke) };
 	static readonly Type[] Seaweed = { typeof(BlockSeaweed), typeof(BlockSeaweedFish), typeof(BlockSeaweedSeahorse) };
-	static readonly Type[] Grass = { typeof(BlockCrabGrass), typeof(BlockFlower) };
+	static readonly Type[] Tree = { typeof(BlockBark), typeof(BlockLeaves), typeof(BlockAir) };
 
 	static bool IsGround(Block b) { return b != null && Ground.Contains(b.GetType()); }
 
@@ -43,15 +43,17 @@ public class WorldTests
 				if (volcano)
 					Assert.True(top == 21, "volcano top " + top + at);
 				Assert.True(chunk.BlockHeights[x, z] >= Math.Max(top, (int)TerrainGen.waterHeight), "height" + at);
-				// Above the ground: a plant on it (seaweed under the water level, grass above), air up
-				// to the water surface where the ground is lower, then nothing
+				// Above the ground: seaweed on it and air up to the water surface where the ground is
+				// lower, trees above that, then nothing
 				for (int y = top + 1; y < Chunk.chunkSizeY; y++) {
 					Block b = chunk.blocks[x, y, z];
 					Type t = b == null ? null : b.GetType();
 					if (y == TerrainGen.waterHeight && top < y)
 						Assert.True(t == typeof(BlockWater), "water surface" + at);
+					else if (y > TerrainGen.waterHeight)
+						Assert.True(t == null || Tree.Contains(t), t + " at y " + y + at);
 					else if (t != null && t != typeof(BlockAir))
-						Assert.True((top + 1 <= TerrainGen.waterHeight ? Seaweed : Grass).Contains(t) && y <= top + 2, t.Name + " at y " + y + at);
+						Assert.True(Seaweed.Contains(t) && y <= top + 2, t.Name + " at y " + y + at);
 					else
 						Assert.True(t == null || y < TerrainGen.waterHeight, "air at y " + y + at);
 				}
@@ -72,11 +74,11 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void ChunksAroundThePlayerGenerateBandsWaterVolcanoesGrassAndSeaweed()
+	public void ChunksAroundThePlayerGenerateBandsWaterVolcanoesTreesAndSeaweed()
 	{
 		var run = new GameRun().Started();
 		var seen = CheckLoadedChunks(run);
-		foreach (Type t in new[] { typeof(BlockGravelGrass), typeof(BlockSnowGrass), typeof(BlockGrass), typeof(Block), typeof(BlockLava), typeof(BlockCrabGrass) })
+		foreach (Type t in new[] { typeof(BlockGravelGrass), typeof(BlockSnowGrass), typeof(BlockGrass), typeof(Block), typeof(BlockLava), typeof(BlockBark), typeof(BlockLeaves) })
 			Assert.True(seen.ContainsKey(t), t.Name);
 
 		// By a lake, where the ground lies under the water level

@@ -59,6 +59,8 @@ using System.Collections;
             /// blocks, so a full 7000-cell section takes up to 70 frames.
             /// </summary>
             private int chunksPerFrame = 100;
+
+            private Coroutine updateRoutine;
             #endregion
 
             void Start()
@@ -154,6 +156,11 @@ using System.Collections;
 
                         blocks[x, y, z] = block;
 
+                        if (y > maxHeight)
+                            maxHeight = y;
+
+                        if (y > BlockHeights[x, z])
+                            BlockHeights[x, z] = y;
                     }
                     else if (((block as BlockAir) == null) && ((block as BlockWater) == null))
                     {
@@ -215,6 +222,11 @@ using System.Collections;
 
             void UpdateChunkFromUser()
             {
+                // A rebuild coroutine still running scanned the blocks before this edit; it is
+                // stopped so it cannot overwrite the meshes built here.
+                if (updateRoutine != null)
+                    StopCoroutine(updateRoutine);
+
                 // This clamp keeps the value a valid y index for later use.
                 if (maxHeight >= chunkSizeY)
                     maxHeight = chunkSizeY - 1;
@@ -309,7 +321,7 @@ using System.Collections;
 
             void UpdateChunk()
             {
-                StartCoroutine(UpdateChunkRoutine());
+                updateRoutine = StartCoroutine(UpdateChunkRoutine());
             }
 
             IEnumerator UpdateChunkRoutine()
@@ -436,7 +448,8 @@ using System.Collections;
                     combine[0].mesh = tmesh;
                     // Each part is brought into the collider's local space, so the transparent
                     // mesh's object offset, if any, survives the merge.
-                    combine[0].transform = col.transform.worldToLocalMatrix * transparentFilter.transform.localToWorldMatrix;
+                    // Without a transparent filter the data is in the chunk's own space.
+                    combine[0].transform = col.transform.worldToLocalMatrix * (transparentFilter != null ? transparentFilter.transform : filter.transform).localToWorldMatrix;
                     combine[1].mesh = mesh;
                     combine[1].transform = col.transform.worldToLocalMatrix * filter.transform.localToWorldMatrix;
 
