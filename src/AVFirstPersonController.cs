@@ -176,10 +176,10 @@ public class AVFirstPersonController : MonoBehaviour
 
 		if(!fly && !v && !swim) {
 			RaycastHit hitInfo;
-			// Input is projected onto the ground normal so slopes are walked along, not into. With
-			// no hit, the normal is zero and the projection keeps the input direction.
+			// Input is projected onto the ground normal so slopes are walked along, not into, keeping
+			// its length. With no hit, the normal is zero and the projection keeps the input direction.
 			Physics.SphereCast(transform.position, controller.radius, Vector3.down, out hitInfo, controller.height/2f, -1, QueryTriggerInteraction.Ignore);
-			moveRequest = Vector3.ProjectOnPlane(moveRequest, hitInfo.normal).normalized;
+			moveRequest = Vector3.ProjectOnPlane(moveRequest, hitInfo.normal).normalized * moveRequest.magnitude;
 		}
 
 		moveDir.x = moveRequest.x * moveRequestSpeed;

@@ -206,8 +206,8 @@ public class Chat : MonoBehaviour
 
         GameObject chat = Instantiate(PonyChatPanelPrefab, chatHolder, false);
         ChatPanel chatPan = chat.GetComponentInChildren<ChatPanel>();
-        // Uses TargetPony after the delay, so it must still be set when the reply appears.
-        chatPan.Title.text = TargetPony.creature.CreatureName.ToUpper();
+        // The name shown on the chat screen, which stays set even if the target is gone by now.
+        chatPan.Title.text = PonyName.text;
         chatPan.Text.text = ponyReply;
         chat.transform.parent = chatHolder;        
 

@@ -38,6 +38,8 @@ public class GameManager : MonoBehaviour
 
 	private void OnApplicationPause(bool pause) {
 		if(pause){
+			// The system may end a paused app without a quit, so play is saved here too.
+			SaveAll();
 			SetNotification();
 		}
 	}

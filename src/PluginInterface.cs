@@ -389,7 +389,8 @@ public class PluginInterface
             if (cachePath == null)
                 cachePath = Path.Combine(Application.persistentDataPath, "HouseAds/");
 
-            for (int i = 0; i < m_AdvertList.Count; i++ )
+            // XML with no advert in it leaves the list null.
+            for (int i = 0; m_AdvertList != null && i < m_AdvertList.Count; i++ )
 			{
 				AVHouseAd advert = m_AdvertList[i];
 
@@ -645,6 +646,8 @@ public class PluginInterface
 			if (!string.IsNullOrEmpty(imageDownload.error))
 			{
 				Debug.LogError("Image Download error: " + imageDownload.error);
+				// Inactive, so Update does not start the same failing download again.
+				advert.active = false;
 			}
 			else
 			{

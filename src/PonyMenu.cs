@@ -15,9 +15,19 @@ public class PonyMenu : MonoBehaviour {
 	[SerializeField]
 	private GameObject fireButton;
 
+	/// <summary>
+	/// The dragon that the Love video was asked for; it gets the reward even if the target changes
+	/// while the video plays.
+	/// </summary>
+	private AVAIController lovedPony;
+
 	private void Start() {
-		// This handler is never removed. It also receives the video ids meant for other screens.
+		// The handler also receives the video ids meant for other screens; it is removed in OnDestroy.
 		PluginInterface.UnityAdsInstance.OnVideoWatched += VideoWatched;
+	}
+
+	private void OnDestroy() {
+		PluginInterface.UnityAdsInstance.OnVideoWatched -= VideoWatched;
 	}
 
 	public void MountPony() {
@@ -50,6 +60,7 @@ public class PonyMenu : MonoBehaviour {
 					switch (response) {
 					case AVMsgBoxResponse.YES:
 						gameManager.GetTargetPony().Chatting = false;
+						lovedPony = gameManager.GetTargetPony();
 						PluginInterface.UnityAdsInstance.ShowVideo ("Love");
 						break;
 					default:
@@ -61,11 +72,12 @@ public class PonyMenu : MonoBehaviour {
 	}
 
 	private void VideoWatched(string videoId) {
-		if (videoId == "Love") {
+		if (videoId == "Love" && lovedPony != null) {
 			Debug.Log ("GAME " + gameManager);
 			Debug.Log ("TARGET " + gameManager.GetTargetPony ());
 			// Happiness is set to the full value of 1.
-			gameManager.GetTargetPony().creature.Happiness = 1;
+			lovedPony.creature.Happiness = 1;
+			lovedPony = null;
 		}
 	}
 }

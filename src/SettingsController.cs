@@ -131,7 +131,7 @@ public class SettingsController : MonoBehaviour {
         string subject = "Dragon Craft " + Application.version;
 		// Device details are put in the mail body to help with support replies.
 		string myBody = " MODEL " + SystemInfo.deviceModel + " TYPE " + SystemInfo.deviceType + " OS " + SystemInfo.operatingSystem;
-		Application.OpenURL("mailto:" + email + "?subject=" + subject + "&body=" + myBody);
+		Application.OpenURL("mailto:" + email + "?subject=" + System.Uri.EscapeDataString(subject) + "&body=" + System.Uri.EscapeDataString(myBody));
 	}
 
     public void PrivacyPolicy() {

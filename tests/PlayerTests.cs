@@ -53,10 +53,18 @@ public class PlayerTests
 		run.Frames(1);
 		CF2Input.SetAxis("Mouse X", 0f);
 		Assert.Equal(90f, me.eulerAngles.y, 1);
-		float z = me.position.z;
+		float z = me.position.z, x = me.position.x;
 		Walk(run, 20);
-		Assert.True(me.position.x > 1.5f, "walked along +x");
+		float full = me.position.x - x;
+		Assert.True(full > 1.5f, "walked along +x");
 		Assert.Equal(z, me.position.z, 1);
+		// Half a push on the stick walks at half the speed
+		x = me.position.x;
+		CF2Input.SetAxis("Vertical", 0.5f);
+		run.Frames(20);
+		CF2Input.SetAxis("Vertical", 0f);
+		run.Frames(1);
+		Assert.Equal(full / 2f, me.position.x - x, 1);
 
 		// Mouse Y tilts the camera, held within straight down
 		CF2Input.SetAxis("Mouse Y", -100f);

@@ -134,8 +134,11 @@ public class PluginTests
 	[Fact]
 	public void HouseAdsAreDownloadedCachedAndHandedOutInTurnBySlot()
 	{
-		var first = new GameRun().Started();
-		string cache = Path.Combine(first.DataDir, "HouseAds");
+		// The cache holds an XML with no advert in it yet
+		string cache = Path.Combine(Path.GetTempPath(), "dragon-tests", Guid.NewGuid().ToString("N"), "HouseAds");
+		Directory.CreateDirectory(cache);
+		File.WriteAllText(Path.Combine(cache, "advertCache.xml"), "<ads></ads>");
+		var first = new GameRun(Path.GetDirectoryName(cache)).Started();
 		UntilImages(first, "inventory1", "inventory2", "inventoryFallBack");
 		Assert.True(File.Exists(Path.Combine(cache, "advertCache.xml")));
 		Assert.Equal(new[] { "inventory11.png", "inventory21.png", "inventoryFallBack1.png" },
@@ -162,6 +165,7 @@ public class PluginTests
 		Directory.CreateDirectory(cache);
 		string img = HouseAdServer.BaseUrl + "inventory2.png";
 		File.WriteAllText(Path.Combine(cache, "advertCache.xml"), "<ads>" +
+			"<ad updatetime=\"1\" slotid=\"broken\" imgurl=\"" + HouseAdServer.BaseUrl + "missing.png\" active=\"1\" />" +
 			"<ad updatetime=\"0\" slotid=\"inventory1\" adurl=\"old\" imgurl=\"" + img + "\" active=\"1\" />" +
 			"<ad updatetime=\"5\" slotid=\"inventory3\" adurl=\"gone\" imgurl=\"" + img + "\" active=\"1\" />" +
 			"<ad updatetime=\"1\" slotid=\"inventory2\" adurl=\"cached\" imgurl=\"" + img + "\" active=\"1\" />" +
@@ -188,6 +192,8 @@ public class PluginTests
 		Assert.Equal(new[] { "inventory2", "inventory1", "inventory2" }, Enumerable.Range(0, 3).Select(i => ads.GetAdFromSlot("inventory").slotId));
 		Assert.Equal("inventory3", ads.GetAdFromSlot("inventory3").slotId);
 		Assert.Null(ads.GetAdFromSlot("nothing"));
+		// An image that can't be downloaded is tried once, not again on every frame
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, "Image Download error"));
 		// A slot id leading out of the cache folder: its image is used but not written there
 		Assert.Contains("image cache path outside cache folder", log);
 		Assert.False(File.Exists(Path.Combine(cache, outside + "1.png")));

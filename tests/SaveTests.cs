@@ -56,16 +56,20 @@ public class SaveTests
 	}
 
 	[Fact]
-	public void PlayIsSavedEverySixtySecondsWithoutQuitting()
+	public void PlayIsSavedOnPauseAndEverySixtySecondsWithoutQuitting()
 	{
 		var first = new GameRun().Started();
 		string prefs = Path.Combine(first.DataDir, "PlayerPrefs.json");
+		Assert.False(File.Exists(prefs) && File.ReadAllText(prefs).Contains("Playerworldx"));
+		EngineHost.Pause(true);
+		EngineHost.Pause(false);
+		Assert.Contains("Playerworldx", File.ReadAllText(prefs));
+
 		CF2Input.SetAxis("Horizontal", 1f);
 		first.Frames(40);
 		CF2Input.SetAxis("Horizontal", 0f);
 		first.Frames(5);
 		Vector3 player = first.Fps.transform.position;
-		Assert.False(File.Exists(prefs) && File.ReadAllText(prefs).Contains("Playerworldx"));
 		// Skip most of the minute of play
 		Scenes.Set(first.Manager, "timeSinceLastSave", 59.9f);
 		first.Frames(10);

@@ -37,7 +37,7 @@ public class SettingsTests
 				run.Click("PrivacyPolicy");
 				run.Click("TermsOfService");
 			});
-			Assert.Contains("OpenURL: mailto:support@gamestudio.example?subject=Dragon Craft 2.5&body=", opened);
+			Assert.Contains("OpenURL: mailto:support@gamestudio.example?subject=Dragon%20Craft%202.5&body=%20MODEL%20", opened);
 			Assert.Contains("OpenURL: https://www.gamestudio.example/privacy.php", opened);
 			Assert.Contains("OpenURL: https://www.gamestudio.example/tos.php", opened);
 

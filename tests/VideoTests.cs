@@ -26,6 +26,18 @@ public class VideoTests
 		run.Frames(1);
 		Assert.True(Scenes.Find("MountButton").activeSelf);
 		Assert.Equal(1f, Scenes.Get<Image>("MeterFill").fillAmount);
+
+		// A Love video not asked for through the menu, with no dragon in reach, changes nothing
+		dragon.transform.position += new Vector3(100f, 0f, 0f);
+		run.Frames(1);
+		Assert.Null(run.Manager.GetTargetPony());
+		Advertisement.TestMakeReady(ShowResult.Finished);
+		PluginInterface.UnityAdsInstance.ShowVideo("Love");
+		// A menu that is gone no longer listens for videos
+		PonyMenu menu = Scenes.Get<PonyMenu>("PonyMenu");
+		Object.Destroy(menu.gameObject);
+		run.Frames(1);
+		Assert.DoesNotContain(menu, PluginInterface.UnityAdsInstance.OnVideoWatched.GetInvocationList().Select(d => d.Target));
 	}
 
 	[Fact]
