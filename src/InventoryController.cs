@@ -103,10 +103,15 @@ public class InventoryController : MonoBehaviour {
 		PluginInterface.AdmobInstance.Create ();
 		PluginInterface.UnityAdsInstance.Create ();
 		PluginInterface.HouseAdInstance.Create ();
-		// These handlers are added here and never removed. The plugin instance keeps a reference
-		// to this controller.
+		// These handlers are added here and removed in OnDestroy, so the plugin instance keeps
+		// no reference to a destroyed controller.
 		PluginInterface.UnityAdsInstance.OnVideoWatched += VideoWatched;
 		PluginInterface.UnityAdsInstance.NoVideoAvailable += NoVideosAvailable;
+	}
+
+	void OnDestroy () {
+		PluginInterface.UnityAdsInstance.OnVideoWatched -= VideoWatched;
+		PluginInterface.UnityAdsInstance.NoVideoAvailable -= NoVideosAvailable;
 	}
 
 	/// <summary>

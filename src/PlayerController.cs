@@ -68,9 +68,14 @@ public class PlayerController : MonoBehaviour
 
 		LoadPosition();
 
-		// Subscribed in Start and never removed here, so the handler keeps this instance
-		// referenced by the ads plugin.
+		// Subscribed in Start and removed in OnDestroy, so the ads plugin keeps no reference to a
+		// destroyed instance.
 		PluginInterface.UnityAdsInstance.OnVideoWatched += VideoWatched;
+	}
+
+	void OnDestroy()
+	{
+		PluginInterface.UnityAdsInstance.OnVideoWatched -= VideoWatched;
 	}
 
 	void LoadPosition()

@@ -70,6 +70,11 @@ public class SettingsController : MonoBehaviour {
 		version.text = "V:" + Application.version;
 	}
 
+	void OnDestroy() {
+		PluginInterface.UnityAdsInstance.OnVideoShown -= MuteForVideo;
+		PluginInterface.UnityAdsInstance.OnVideoDismissed -= UnmuteForVideo;
+	}
+
 	/// <summary>
 	/// Settings are only saved when this is called. The toggles change values in memory only.
 	/// </summary>

@@ -99,6 +99,16 @@ public class PluginTests
 		offer();
 		Assert.Equal("Congratulations!", DialogTitle());
 		Assert.Equal(1, Serialization.GetVideosWatched());
+
+		// What is destroyed, for example by a change of scene, no longer listens for videos
+		var gone = new MonoBehaviour[] { Scenes.Get<PonyMenu>("PonyMenu"), Scenes.Get<InventoryController>("InventoryController"),
+			Scenes.Get<SettingsController>("SettingsController"), run.Player };
+		foreach (MonoBehaviour b in gone)
+			UnityEngine.Object.Destroy(b.gameObject);
+		run.Frames(1);
+		PluginInterface.UnityAdsManager ads = PluginInterface.UnityAdsInstance;
+		Assert.Empty(new Delegate[] { ads.OnVideoWatched, ads.NoVideoAvailable, ads.OnVideoShown, ads.OnVideoDismissed }
+			.Where(d => d != null).SelectMany(d => d.GetInvocationList()).Select(d => d.Target).Intersect(gone));
 	}
 
 	[Fact]

@@ -33,11 +33,6 @@ public class VideoTests
 		Assert.Null(run.Manager.GetTargetPony());
 		Advertisement.TestMakeReady(ShowResult.Finished);
 		PluginInterface.UnityAdsInstance.ShowVideo("Love");
-		// A menu that is gone no longer listens for videos
-		PonyMenu menu = Scenes.Get<PonyMenu>("PonyMenu");
-		Object.Destroy(menu.gameObject);
-		run.Frames(1);
-		Assert.DoesNotContain(menu, PluginInterface.UnityAdsInstance.OnVideoWatched.GetInvocationList().Select(d => d.Target));
 	}
 
 	[Fact]
