@@ -17,7 +17,7 @@ public sealed class GameRun
 	/// <summary>Starts the game; with a data folder of an earlier run, that run's saves are loaded.</summary>
 	public GameRun(string dataDir = null)
 	{
-		DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "dragon-tests", Guid.NewGuid().ToString("N"));
+		DataDir = dataDir ?? NewDataDir();
 		Directory.CreateDirectory(DataDir);
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataDir);
 		HouseAdServer.Start();
@@ -30,6 +30,9 @@ public sealed class GameRun
 		Scenes.Register();
 		EngineHost.LoadScene(Scenes.LoaderScene);
 	}
+
+	/// <summary>A data folder of its own for a run, not yet created.</summary>
+	public static string NewDataDir() { return Path.Combine(Path.GetTempPath(), "dragon-tests", Guid.NewGuid().ToString("N")); }
 
 	public GameManager Manager { get { return Scenes.Manager; } }
 	public PlayerController Player { get { return Manager.GetPlayerController(); } }

@@ -145,7 +145,7 @@ public class PluginTests
 	public void HouseAdsAreDownloadedCachedAndHandedOutInTurnBySlot()
 	{
 		// The cache holds an XML with no advert in it yet
-		string cache = Path.Combine(Path.GetTempPath(), "dragon-tests", Guid.NewGuid().ToString("N"), "HouseAds");
+		string cache = Path.Combine(NewDataDir(), "HouseAds");
 		Directory.CreateDirectory(cache);
 		File.WriteAllText(Path.Combine(cache, "advertCache.xml"), "<ads></ads>");
 		var first = new GameRun(Path.GetDirectoryName(cache)).Started();
@@ -170,7 +170,7 @@ public class PluginTests
 	[Fact]
 	public void DownloadedAdvertsMergeIntoTheCachedOnesAndImagesStayInTheCacheFolder()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "dragon-tests", Guid.NewGuid().ToString("N"));
+		string dir = NewDataDir();
 		string cache = Path.Combine(dir, "HouseAds"), outside = "../" + Guid.NewGuid().ToString("N");
 		Directory.CreateDirectory(cache);
 		string img = HouseAdServer.BaseUrl + "inventory2.png";
