@@ -140,7 +140,7 @@ public class BlockLadder : Block
             // An empty parent sits at the voxel position, and the child prefab carries only the
             // yaw rotation.
             ladderObject = new GameObject();
-            GameObject goj_ladder = (GameObject)GameObject.Instantiate(ladderPrefab);
+            GameObject goj_ladder = GameObject.Instantiate(ladderPrefab);
             goj_ladder.transform.parent = ladderObject.transform;
             goj_ladder.transform.localPosition = Vector3.zero;
             goj_ladder.transform.localRotation = Quaternion.Euler(new Vector3(0, yRot, 0));

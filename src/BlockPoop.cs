@@ -139,7 +139,7 @@ public class BlockPoop : Block
             // to the block position.
             poopObject = new GameObject();
 
-            GameObject poopObject2 = MonoBehaviour.Instantiate(poopPrefab) as GameObject;
+            GameObject poopObject2 = MonoBehaviour.Instantiate(poopPrefab);
             poopObject2.transform.parent = poopObject.transform;
             poopObject2.transform.localPosition = Vector3.zero;
             poopObject2.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));

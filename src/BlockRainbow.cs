@@ -99,7 +99,7 @@ public class BlockRainbow : Block
 
             rainbowObject = new GameObject();
 
-            GameObject rainbowObject2 = MonoBehaviour.Instantiate(rainbowPrefab) as GameObject;
+            GameObject rainbowObject2 = MonoBehaviour.Instantiate(rainbowPrefab);
             rainbowObject2.transform.parent = rainbowObject.transform;
             rainbowObject2.transform.localPosition = Vector3.zero;
 

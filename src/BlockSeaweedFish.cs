@@ -96,7 +96,7 @@ public class BlockSeaweedFish : Block
                 fairyPrefab = (GameObject)Resources.Load("Particles/Fish");
             }
 
-            GameObject pi = MonoBehaviour.Instantiate(fairyPrefab) as GameObject;
+            GameObject pi = MonoBehaviour.Instantiate(fairyPrefab);
 
             // An empty parent under the chunk holds the particle copy, so local coordinates match
             // block coordinates.

@@ -106,7 +106,7 @@ public class BlockSeaweedSeahorse : Block {
             if (fairyPrefab == null) {
                 fairyPrefab = (GameObject)Resources.Load("Particles/Seahorse");
             }
-            GameObject particleSystem = (GameObject)GameObject.Instantiate(fairyPrefab);
+            GameObject particleSystem = GameObject.Instantiate(fairyPrefab);
 
             seahorseParticles = new GameObject();
 

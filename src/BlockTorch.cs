@@ -75,7 +75,7 @@ public class BlockTorch : Block {
             if (firePrefab == null) {
                 firePrefab = (GameObject)Resources.Load("Particles/VoxelFire");
             }
-            GameObject fireData = (GameObject)GameObject.Instantiate(firePrefab);
+            GameObject fireData = GameObject.Instantiate(firePrefab);
 
             torchLight = new GameObject();
             Light light = torchLight.AddComponent<Light>();

@@ -89,7 +89,7 @@ public class BlockTorchWall : Block {
 				wallTorchPrefab = (GameObject)Resources.Load("Objects/WallTorch");
 			}
 			wallTorchObject = new GameObject();
-			GameObject newTorch = GameObject.Instantiate(wallTorchPrefab) as GameObject;
+			GameObject newTorch = GameObject.Instantiate(wallTorchPrefab);
 			newTorch.transform.parent = wallTorchObject.transform;
 			newTorch.transform.localPosition = Vector3.zero;
 			newTorch.transform.localRotation = Quaternion.Euler(new Vector3(0, yRot, 0));

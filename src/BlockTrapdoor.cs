@@ -74,7 +74,7 @@ public class BlockTrapdoor : Block {
 				doorPrefab = (GameObject)Resources.Load("Objects/Trapdoor");
 			}
 			doorObject = new GameObject();
-			GameObject newPrefab = GameObject.Instantiate(doorPrefab) as GameObject;
+			GameObject newPrefab = GameObject.Instantiate(doorPrefab);
 			newPrefab.transform.parent = doorObject.transform;
 			newPrefab.transform.localPosition = Vector3.zero;
 			newPrefab.transform.localRotation = Quaternion.Euler(new Vector3(0,yRot, 90));
