@@ -243,10 +243,8 @@ public class AudioManager : MonoBehaviour
 
         // Standard piano-key frequency divided by 27.5 Hz (key 1), giving a pitch ratio. Example:
         // i=1 gives 2^(-4) * 16 = 1.0; i=13 gives 2.0, one octave up.
-        var note = Mathf.Pow(2, (i - 49) / 12f)
+        return Mathf.Pow(2, (i - 49) / 12f)
                    * 440 / 27.5f;
-
-        return note;
     }
 	
 	//play sound one shot / not a looping sound

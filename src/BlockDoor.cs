@@ -24,9 +24,7 @@ public class BlockDoor : Block
     {
         halfVoxSizeX = 0.5f;
 
-        Vector3 rot = AVFirstPersonController.Instance.transform.localRotation.eulerAngles;
-
-        float y = rot.y;
+        float y = AVFirstPersonController.Instance.transform.localRotation.eulerAngles.y;
         // Snaps the yaw to the nearest quarter turn; for example 130 becomes 1.444 times 90, which
         // rounds to 90.
         y = Mathf.Round(y / 90) * 90;

@@ -28,9 +28,7 @@ public class BlockDoorBlue : Block
     {
         halfVoxSizeX = 0.5f;
 
-        Vector3 rot = AVFirstPersonController.Instance.transform.localRotation.eulerAngles;
-
-        float y = rot.y;
+        float y = AVFirstPersonController.Instance.transform.localRotation.eulerAngles.y;
         // Snaps the yaw to the nearest quarter turn; for example 310 becomes 3.44 times 90, which
         // rounds to 270.
         y = Mathf.Round(y / 90) * 90;

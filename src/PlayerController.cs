@@ -128,8 +128,7 @@ public class PlayerController : MonoBehaviour
 		if(flyTimeRemaining > 0)
 		{
 			// Minutes and zero-padded seconds, e.g. 125.7 seconds shows as "2:05".
-			string timeString = string.Format("{0}:{1:00}", (int)flyTimeRemaining / 60, (int)flyTimeRemaining % 60);
-			flyTimeRemainingText.text = timeString;
+			flyTimeRemainingText.text = string.Format("{0}:{1:00}", (int)flyTimeRemaining / 60, (int)flyTimeRemaining % 60);
 			flyTimeRemaining -= deltaTime;
 
 			// When the timer runs out mid-flight, the fly button is toggled off so flying ends

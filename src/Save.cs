@@ -13,11 +13,9 @@ public class Save {
                 for (int z = 0; z < Chunk.chunkSizeZ; z++) {
                     if (chunk.blocks[x, y, z] != null && chunk.blocks[x, y, z].changed) {
                         if (chunk.blocks[x, y, z].isFire) {
-                            WorldPos worldPos = new WorldPos(x, y, z);
-                            blocks.Add(worldPos, new BlockAir());
+                            blocks.Add(new WorldPos(x, y, z), new BlockAir());
                         } else {
-                            WorldPos worldPos = new WorldPos(x, y, z);
-                            blocks.Add(worldPos, chunk.blocks[x, y, z]);
+                            blocks.Add(new WorldPos(x, y, z), chunk.blocks[x, y, z]);
                         }
                     }
                 }

@@ -19,8 +19,7 @@ public static class Serialization {
 	}
 
 	public static string FileName(WorldPos chunkLocation) {
-		string fileName = chunkLocation.x + "," + chunkLocation.y + "," + chunkLocation.z + ".bin";
-		return fileName;
+		return chunkLocation.x + "," + chunkLocation.y + "," + chunkLocation.z + ".bin";
 	}
 
 	public static void SaveChunk(Chunk chunk) {

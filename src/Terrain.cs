@@ -9,8 +9,7 @@ public static class Terrain
 	/// </summary>
 	public static WorldPos GetBlockPos(Vector3 pos)
 	{
-		WorldPos p = new WorldPos(Mathf.RoundToInt(pos.x), Mathf.RoundToInt(pos.y), Mathf.RoundToInt(pos.z));
-		return p;
+		return new WorldPos(Mathf.RoundToInt(pos.x), Mathf.RoundToInt(pos.y), Mathf.RoundToInt(pos.z));
 	}
 
 	public static WorldPos GetBlockPos(RaycastHit hit, bool adjacent = false)
@@ -94,8 +93,7 @@ public static class Terrain
 			return null;
 
 		WorldPos pos = GetBlockPos(hit, adjacent);
-		Block block = chunk.world.GetBlock(pos.x, pos.y, pos.z);
-		return block;
+		return chunk.world.GetBlock(pos.x, pos.y, pos.z);
 	}
 
 	public static void IgniteNeighbours(WorldPos pos, Chunk chunk)

@@ -120,7 +120,6 @@ public class TerrainGen
 
 			if(stone > volcanoHeight)
 			{
-				float volcanoFloat = stone;
 				stone = 20;
 				volcano = true;
 			}

@@ -514,10 +514,9 @@ using System.Collections;
             /// </summary>
             public void SetBlocksUnmodified()
             {
-                Block[,,] blocks1D = blocks;
-                int lengthx = blocks1D.GetLength(0);
-                int lengthy = blocks1D.GetLength(1);
-                int lengthz = blocks1D.GetLength(2);
+                int lengthx = blocks.GetLength(0);
+                int lengthy = blocks.GetLength(1);
+                int lengthz = blocks.GetLength(2);
 
                 Block block;
 
@@ -527,7 +526,7 @@ using System.Collections;
                     {
                         for (int x = 0; x < lengthx; x++)
                         {
-                            block = blocks1D[x, y, z];
+                            block = blocks[x, y, z];
 
                             if (block == null)
                                 continue;
