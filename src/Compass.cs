@@ -22,7 +22,7 @@ public class Compass : MonoBehaviour
     {        
         // Turns the player transform towards a fixed point at z 10, and the needle copies the
         // resulting yaw.
-        playerTransform.LookAt(new Vector3(0,0,10));
+        playerTransform.LookAt(northDirection);
 
         Quaternion newRot = playerTransform.localRotation;
 

@@ -75,13 +75,13 @@ public class InventoryController : MonoBehaviour {
 	/// <summary>
 	/// All three intervals are in seconds, so 300 is five minutes of play.
 	/// </summary>
-	private const float timeBetweenInterstital = 300;
+	private const float timeBetweenInterstital = GameConstants.TimeBetweenInterstitials;
 	private float timeSinceInterstital;
 
-	private const float timeBetweenRate = 300;
+	private const float timeBetweenRate = GameConstants.TimeTillRate;
 	private float timeSinceRate;
 
-	private const float timeBetweenNews = 300;
+	private const float timeBetweenNews = GameConstants.TimeBetweenNews;
 	private float timeSinceNews;
 
 	private bool rated;

@@ -233,7 +233,7 @@ public class PlayerController : MonoBehaviour
 		if (videoId == "Fly")
 		{
 			// 600 seconds is the ten minutes offered in the prompt.
-			flyTimeRemaining = 600;
+			flyTimeRemaining = GameConstants.FlyTime;
 			StartCoroutine(ForceFly());
 		}
 	}

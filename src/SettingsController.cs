@@ -122,11 +122,11 @@ public class SettingsController : MonoBehaviour {
 	/// </summary>
 	private void SetQuality(int quality) {
 		if (quality == 0) {
-			gameCamera.farClipPlane = 30;
+			gameCamera.farClipPlane = GameConstants.DrawDistanceLow;
 		} else if (quality == 1) {
-			gameCamera.farClipPlane = 60;
+			gameCamera.farClipPlane = GameConstants.DrawDistanceMedium;
 		} else {
-			gameCamera.farClipPlane = 1000;
+			gameCamera.farClipPlane = GameConstants.DrawDistanceHigh;
 		}
 	}
 
