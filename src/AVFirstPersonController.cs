@@ -133,10 +133,10 @@ public class AVFirstPersonController : MonoBehaviour
 
 	public void OnFixedUpdate(float fixedDelta)
 	{
-		var v = false;
+		var onLadder = false;
 		if(DetectFocus.focused && !UIUtils.AnyInputActive()) {
 
-			var beforeSpeed = mounted ? runSpeed : walkSpeed;
+			var speed = mounted ? runSpeed : walkSpeed;
 
 			// Read input
 			float horizontal = ControlFreak2.CF2Input.GetAxis("Horizontal");
@@ -152,8 +152,8 @@ public class AVFirstPersonController : MonoBehaviour
 			if(fly || swim) {
 				dir = cam.transform.forward * dir.y + transform.right * dir.x;
 			} else {
-				v = OnLadder();
-				if(v) {
+				onLadder = OnLadder();
+				if(onLadder) {
 					// On a ladder while grounded, backing away walks off it. Full forward input or
 					// being airborne climbs instead.
 					if(controller.isGrounded && dir.y < 1)
@@ -165,16 +165,16 @@ public class AVFirstPersonController : MonoBehaviour
 				}
 			}
 			
-			if(dir != moveRequest || beforeSpeed != moveRequestSpeed) {
+			if(dir != moveRequest || speed != moveRequestSpeed) {
 				moveRequest = dir;
-				moveRequestSpeed = beforeSpeed;
+				moveRequestSpeed = speed;
 			}
 		} else if(moveRequestSpeed != 0) {
 			moveRequest = Vector3.zero;
 			moveRequestSpeed = 0;
 		}
 
-		if(!fly && !v && !swim) {
+		if(!fly && !onLadder && !swim) {
 			RaycastHit hitInfo;
 			// Input is projected onto the ground normal so slopes are walked along, not into, keeping
 			// its length. With no hit, the normal is zero and the projection keeps the input direction.
@@ -195,7 +195,7 @@ public class AVFirstPersonController : MonoBehaviour
 			GameAudioController.StopWalk();
 		}
 
-		if(!v) {
+		if(!onLadder) {
 			if(!fly && !swim) {
 				if(controller.isGrounded) {
 					// Constant downward push keeps isGrounded true when walking down slopes.

@@ -19,7 +19,7 @@ public class AVInputController : MonoBehaviour {
 	/// <summary>
 	/// Sort key used to order RaycastAll hits by distance; RaycastAll returns hits unordered.
 	/// </summary>
-	private static System.Func<RaycastHit, float> dt = (RaycastHit hit) => { return hit.distance; };
+	private static System.Func<RaycastHit, float> byDistance = (RaycastHit hit) => { return hit.distance; };
 
 	public void OnUpdate(float deltaTime) {
 		if(ControlFreak2.CF2Input.GetButtonDown("Dig")) {
@@ -99,7 +99,7 @@ public class AVInputController : MonoBehaviour {
 		var allCount = hit.Count;
 
 		hit = hit.Where(_hit => _hit.transform != playerController.firstPersonController.transform).ToList();
-		hit = hit.OrderBy(dt).ToList();
+		hit = hit.OrderBy(byDistance).ToList();
 
         if(hit.Count > 0)
         {

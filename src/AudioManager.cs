@@ -3,7 +3,7 @@ using UnityEngine;
 [RequireComponent(typeof(AudioSource))]
 public class AudioManager : MonoBehaviour
 {
-	float timeSinceLastPitchIncrease;
+	float lastPitchTime;
 	const float TIME_BEFORE_PITCH_RESET = 0.8f;
 
     const int MAX_AUDIO_SOURCES = 10;
@@ -253,7 +253,7 @@ public class AudioManager : MonoBehaviour
 		if(clip != null)
 		{
 			//reset every time player takes too long
-			if( (Time.time - timeSinceLastPitchIncrease) > TIME_BEFORE_PITCH_RESET )
+			if( (Time.time - lastPitchTime) > TIME_BEFORE_PITCH_RESET )
 			{
 				m_PitchAudioSource.pitch = InitialPitch;
 				pitchCount = InitialPitch;
@@ -269,7 +269,7 @@ public class AudioManager : MonoBehaviour
 			
 			m_PitchAudioSource.PlayOneShot(clip, 1f);
 			
-			timeSinceLastPitchIncrease = Time.time;
+			lastPitchTime = Time.time;
 		}
 	}
 }

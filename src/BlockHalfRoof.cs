@@ -30,12 +30,12 @@ public class BlockHalfRoof : Block
     {
         halfVoxSizeX = 0.5f;
 
-        float sleconds = AVFirstPersonController.Instance.transform.localRotation.eulerAngles.y;
+        float angle = AVFirstPersonController.Instance.transform.localRotation.eulerAngles.y;
         // Snaps yaw to the nearest multiple of 90. 134 degrees gives 1.49, rounded to 1, so 90.
         // 350 degrees rounds to 360, which faces the same way as 0.
-        sleconds = (Mathf.Round(sleconds / 90)) * 90;
+        angle = (Mathf.Round(angle / 90)) * 90;
 
-        yRot = (int)sleconds;
+        yRot = (int)angle;
         SetQuat();
     }
 

@@ -25,10 +25,10 @@ public class BlockLadder : Block
 
         // Snaps yaw to the nearest multiple of 90. Requires AVFirstPersonController.Instance to
         // exist at construction.
-        float sleconds = AVFirstPersonController.Instance.transform.localRotation.eulerAngles.y;
-        sleconds = (Mathf.Round(sleconds / 90)) * 90;
+        float angle = AVFirstPersonController.Instance.transform.localRotation.eulerAngles.y;
+        angle = (Mathf.Round(angle / 90)) * 90;
 
-        yRot = (int)sleconds;
+        yRot = (int)angle;
     }
 
     public override bool IsSolid(Direction direction)
@@ -140,10 +140,10 @@ public class BlockLadder : Block
             // An empty parent sits at the voxel position, and the child prefab carries only the
             // yaw rotation.
             ladderObject = new GameObject();
-            GameObject goj_ladder = GameObject.Instantiate(ladderPrefab);
-            goj_ladder.transform.parent = ladderObject.transform;
-            goj_ladder.transform.localPosition = Vector3.zero;
-            goj_ladder.transform.localRotation = Quaternion.Euler(new Vector3(0, yRot, 0));
+            GameObject newLadder = GameObject.Instantiate(ladderPrefab);
+            newLadder.transform.parent = ladderObject.transform;
+            newLadder.transform.localPosition = Vector3.zero;
+            newLadder.transform.localRotation = Quaternion.Euler(new Vector3(0, yRot, 0));
 
 
             // Parented to the chunk, so the local position equals the block coordinates inside the

@@ -139,10 +139,10 @@ public class BlockPoop : Block
             // to the block position.
             poopObject = new GameObject();
 
-            GameObject poopObject2 = MonoBehaviour.Instantiate(poopPrefab);
-            poopObject2.transform.parent = poopObject.transform;
-            poopObject2.transform.localPosition = Vector3.zero;
-            poopObject2.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
+            GameObject newPoop = MonoBehaviour.Instantiate(poopPrefab);
+            newPoop.transform.parent = poopObject.transform;
+            newPoop.transform.localPosition = Vector3.zero;
+            newPoop.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 
 
             // Parented to the chunk, so it moves with the chunk and local coordinates match block

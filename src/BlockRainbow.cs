@@ -99,12 +99,12 @@ public class BlockRainbow : Block
 
             rainbowObject = new GameObject();
 
-            GameObject rainbowObject2 = MonoBehaviour.Instantiate(rainbowPrefab);
-            rainbowObject2.transform.parent = rainbowObject.transform;
-            rainbowObject2.transform.localPosition = Vector3.zero;
+            GameObject newRainbow = MonoBehaviour.Instantiate(rainbowPrefab);
+            newRainbow.transform.parent = rainbowObject.transform;
+            newRainbow.transform.localPosition = Vector3.zero;
 
             // Applies the rotation fixed at construction, so remeshing never turns it again.
-            rainbowObject2.transform.localRotation = Quaternion.Euler(new Vector3(0, yRot, 0));
+            newRainbow.transform.localRotation = Quaternion.Euler(new Vector3(0, yRot, 0));
 
             
 

@@ -12,7 +12,7 @@ public class BlockSeaweedFish : Block
     [NonSerialized]
     GameObject fishParticles;
     [NonSerialized]
-    static GameObject fairyPrefab;
+    static GameObject fishPrefab;
 
     public BlockSeaweedFish() : base()
     {
@@ -91,19 +91,19 @@ public class BlockSeaweedFish : Block
         if (fishParticles == null)
         {
             // Loaded once and shared by every instance.
-            if (fairyPrefab == null)
+            if (fishPrefab == null)
             {
-                fairyPrefab = (GameObject)Resources.Load("Particles/Fish");
+                fishPrefab = (GameObject)Resources.Load("Particles/Fish");
             }
 
-            GameObject pi = MonoBehaviour.Instantiate(fairyPrefab);
+            GameObject newFish = MonoBehaviour.Instantiate(fishPrefab);
 
             // An empty parent under the chunk holds the particle copy, so local coordinates match
             // block coordinates.
             fishParticles = new GameObject();
             fishParticles.transform.parent = chunk.transform;
-            pi.transform.parent = fishParticles.transform;
-            pi.transform.localPosition = Vector3.zero;
+            newFish.transform.parent = fishParticles.transform;
+            newFish.transform.localPosition = Vector3.zero;
 
             // Raised to the top of the block plus 0.1 using halfVoxSizeY. For example, with a
             // half-size of 0.5 at y = 4, it sits at 4.6.

@@ -19,7 +19,7 @@ public class BlockSeaweedSeahorse : Block {
     /// for every instance.
     /// </summary>
     [System.NonSerialized]
-    private static GameObject fairyPrefab = null;
+    private static GameObject seahorsePrefab = null;
 
     public BlockSeaweedSeahorse() {
     }
@@ -103,16 +103,16 @@ public class BlockSeaweedSeahorse : Block {
     public override MeshData FaceDataUp(Chunk chunk, int x, int y, int z, MeshData meshData) {
 
         if (seahorseParticles == null) {
-            if (fairyPrefab == null) {
-                fairyPrefab = (GameObject)Resources.Load("Particles/Seahorse");
+            if (seahorsePrefab == null) {
+                seahorsePrefab = (GameObject)Resources.Load("Particles/Seahorse");
             }
-            GameObject particleSystem = GameObject.Instantiate(fairyPrefab);
+            GameObject newSeahorse = GameObject.Instantiate(seahorsePrefab);
 
             seahorseParticles = new GameObject();
 
             seahorseParticles.transform.parent = chunk.transform;
-            particleSystem.transform.parent = seahorseParticles.transform;
-            particleSystem.transform.localPosition = Vector3.zero;
+            newSeahorse.transform.parent = seahorseParticles.transform;
+            newSeahorse.transform.localPosition = Vector3.zero;
 
             // Sits 0.1 above the top of the voxel, e.g. a block at y=3 with halfVoxSizeY 0.5 puts
             // the particles at 3.6.

@@ -94,16 +94,16 @@ public class BlockStairs : Block {
 
     /// <summary>
     /// Three treads at heights of one, two and three thirds, each one third deep along z. Vertices
-    /// are rotated about the voxel centre by subtracting zero, rotating, and adding zero back.
+    /// are rotated about the voxel centre by subtracting the centre, rotating, and adding it back.
     /// </summary>
     public override MeshData FaceDataUp(Chunk chunk, int x, int y, int z, MeshData meshData) {
 
-        Vector3 zero = new Vector3(x, y, z);
+        Vector3 center = new Vector3(x, y, z);
 
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX + thirdVoxSize) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX + thirdVoxSize) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX) - zero) + zero);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX + thirdVoxSize) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX + thirdVoxSize) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX) - center) + center);
 
         meshData.AddQuadTriangles();
         meshData.uv.AddRange(FaceUVs(Direction.up));
@@ -111,20 +111,20 @@ public class BlockStairs : Block {
 
         // 2nd step
 
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z - halfVoxSizeX + thirdVoxSize * 2) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z - halfVoxSizeX + thirdVoxSize * 2) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z - halfVoxSizeX + thirdVoxSize) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z - halfVoxSizeX + thirdVoxSize) - zero) + zero);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z - halfVoxSizeX + thirdVoxSize * 2) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z - halfVoxSizeX + thirdVoxSize * 2) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z - halfVoxSizeX + thirdVoxSize) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z - halfVoxSizeX + thirdVoxSize) - center) + center);
 
         meshData.AddQuadTriangles();
         meshData.uv.AddRange(FaceUVs(Direction.up));
 
 
         // 3rd
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 3) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 3) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 2) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 2) - zero) + zero);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 3) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 3) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 2) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 2) - center) + center);
 
         meshData.AddQuadTriangles();
         meshData.uv.AddRange(FaceUVs(Direction.up));
@@ -136,12 +136,12 @@ public class BlockStairs : Block {
     /// </summary>
     public override MeshData FaceDataNorth(Chunk chunk, int x, int y, int z, MeshData meshData) {
 
-        Vector3 zero = new Vector3(x, y, z);
+        Vector3 center = new Vector3(x, y, z);
 
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY, z + halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y + halfVoxSizeY, z + halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y + halfVoxSizeY, z + halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY, z + halfVoxSizeX) - zero) + zero);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY, z + halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y + halfVoxSizeY, z + halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y + halfVoxSizeY, z + halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY, z + halfVoxSizeX) - center) + center);
 
         meshData.AddQuadTriangles();
         meshData.uv.AddRange(FaceUVs(Direction.north));
@@ -153,31 +153,31 @@ public class BlockStairs : Block {
     /// meet the treads that FaceDataUp builds.
     /// </summary>
     public override MeshData FaceDataSouth(Chunk chunk, int x, int y, int z, MeshData meshData) {
-        Vector3 zero = new Vector3(x, y, z);
+        Vector3 center = new Vector3(x, y, z);
 
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY, z - halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY, z - halfVoxSizeX) - zero) + zero);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY, z - halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY, z - halfVoxSizeX) - center) + center);
 
         meshData.AddQuadTriangles();
         meshData.uv.AddRange(FaceUVs(Direction.south));
 
 
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX + thirdVoxSize) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z - halfVoxSizeX + thirdVoxSize) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z - halfVoxSizeX + thirdVoxSize) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX + thirdVoxSize) - zero) + zero);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX + thirdVoxSize) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z - halfVoxSizeX + thirdVoxSize) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z - halfVoxSizeX + thirdVoxSize) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX + thirdVoxSize) - center) + center);
 
         meshData.AddQuadTriangles();
         meshData.uv.AddRange(FaceUVs(Direction.south));
 
         
         // 3rd
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z - halfVoxSizeX + thirdVoxSize * 2) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 2) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 2) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z - halfVoxSizeX + thirdVoxSize * 2) - zero) + zero);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z - halfVoxSizeX + thirdVoxSize * 2) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 2) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 2) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z - halfVoxSizeX + thirdVoxSize * 2) - center) + center);
 
         meshData.AddQuadTriangles();
         meshData.uv.AddRange(FaceUVs(Direction.south));
@@ -212,22 +212,22 @@ public class BlockStairs : Block {
     /// </summary>
     public override MeshData FaceDataWest(Chunk chunk, int x, int y, int z, MeshData meshData) {
 
-        Vector3 zero = new Vector3(x, y, z);
+        Vector3 center = new Vector3(x, y, z);
 
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY, z + halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z + halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY, z - halfVoxSizeX) - zero) + zero);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY, z + halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z + halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY, z - halfVoxSizeX) - center) + center);
 
         meshData.AddQuadTriangles();
         meshData.uv.AddRange(FaceUVs(Direction.west));
 
 
         // 2nd
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z + halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z + halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z - halfVoxSizeX + thirdVoxSize) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX + thirdVoxSize) - zero) + zero);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z + halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z + halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z - halfVoxSizeX + thirdVoxSize) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX + thirdVoxSize) - center) + center);
 
         meshData.AddQuadTriangles();
         meshData.uv.AddRange(FaceUVs(Direction.west));
@@ -235,10 +235,10 @@ public class BlockStairs : Block {
 
 
         // 3rd
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z + halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z + halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 2) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z - halfVoxSizeX + thirdVoxSize * 2) - zero) + zero);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z + halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z + halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 2) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x - halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z - halfVoxSizeX + thirdVoxSize * 2) - center) + center);
 
         meshData.AddQuadTriangles();
         meshData.uv.AddRange(FaceUVs(Direction.west));
@@ -249,31 +249,31 @@ public class BlockStairs : Block {
     /// Mirror of the west side at +x, with the same three strips.
     /// </summary>
     public override MeshData FaceDataEast(Chunk chunk, int x, int y, int z, MeshData meshData) {
-        Vector3 zero = new Vector3(x, y, z);
+        Vector3 center = new Vector3(x, y, z);
 
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY, z - halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z + halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY, z + halfVoxSizeX) - zero) + zero);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY, z - halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z + halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY, z + halfVoxSizeX) - center) + center);
 
         meshData.AddQuadTriangles();
         meshData.uv.AddRange(FaceUVs(Direction.east));
 
 
         // 2nd
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX + thirdVoxSize) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z - halfVoxSizeX + thirdVoxSize) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z + halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z + halfVoxSizeX) - zero) + zero);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z - halfVoxSizeX + thirdVoxSize) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z - halfVoxSizeX + thirdVoxSize) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2f, z + halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize, z + halfVoxSizeX) - center) + center);
 
         meshData.AddQuadTriangles();
         meshData.uv.AddRange(FaceUVs(Direction.east));
 
         // 3rd
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z - halfVoxSizeX + thirdVoxSize * 2) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 2) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z + halfVoxSizeX) - zero) + zero);
-        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z + halfVoxSizeX) - zero) + zero);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z - halfVoxSizeX + thirdVoxSize * 2) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z - halfVoxSizeX + thirdVoxSize * 2) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 3, z + halfVoxSizeX) - center) + center);
+        meshData.AddVertex(qAngle * (new Vector3(x + halfVoxSizeX, y - halfVoxSizeY + thirdVoxSize * 2, z + halfVoxSizeX) - center) + center);
 
         meshData.AddQuadTriangles();
         meshData.uv.AddRange(FaceUVs(Direction.east));

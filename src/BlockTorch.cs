@@ -75,7 +75,7 @@ public class BlockTorch : Block {
             if (firePrefab == null) {
                 firePrefab = (GameObject)Resources.Load("Particles/VoxelFire");
             }
-            GameObject fireData = GameObject.Instantiate(firePrefab);
+            GameObject newFire = GameObject.Instantiate(firePrefab);
 
             torchLight = new GameObject();
             Light light = torchLight.AddComponent<Light>();
@@ -85,8 +85,8 @@ public class BlockTorch : Block {
 
             // Parented to the chunk, so the light moves and unloads with the chunk.
             torchLight.transform.parent = chunk.transform;
-            fireData.transform.parent = torchLight.transform;
-            fireData.transform.localPosition = Vector3.zero;
+            newFire.transform.parent = torchLight.transform;
+            newFire.transform.localPosition = Vector3.zero;
 
             // Placed 0.1 above the top of the voxel, the same offset the seahorse particles use.
             torchLight.transform.localPosition = new Vector3(x, y + halfVoxSizeY + 0.1f, z);

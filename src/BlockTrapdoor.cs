@@ -74,10 +74,10 @@ public class BlockTrapdoor : Block {
 				doorPrefab = (GameObject)Resources.Load("Objects/Trapdoor");
 			}
 			doorObject = new GameObject();
-			GameObject newPrefab = GameObject.Instantiate(doorPrefab);
-			newPrefab.transform.parent = doorObject.transform;
-			newPrefab.transform.localPosition = Vector3.zero;
-			newPrefab.transform.localRotation = Quaternion.Euler(new Vector3(0,yRot, 90));
+			GameObject newTrapdoor = GameObject.Instantiate(doorPrefab);
+			newTrapdoor.transform.parent = doorObject.transform;
+			newTrapdoor.transform.localPosition = Vector3.zero;
+			newTrapdoor.transform.localRotation = Quaternion.Euler(new Vector3(0,yRot, 90));
 			
 			doorObject.transform.parent = chunk.transform;
 			doorObject.transform.localPosition = new Vector3(x, y, z);

@@ -30,10 +30,10 @@ public class CloudGen
         // With amplitude 16 and Perlin output in [0,1], the height is 0 to 16, and rarely 16. At 0
         // the loop still places one block at the base, so every in-range column is at least one
         // block tall.
-        float y = GetNoise(x, z, seed, cloudFrequency, 16);
-        for (int i = cloud.worldPos.y; i <= (cloud.worldPos.y + y); i++)
+        float height = GetNoise(x, z, seed, cloudFrequency, 16);
+        for (int y = cloud.worldPos.y; y <= (cloud.worldPos.y + height); y++)
         {
-            SetBlock(x, i, z, new BlockSand(), cloud, true);
+            SetBlock(x, y, z, new BlockSand(), cloud, true);
         }
         return cloud;
     }

@@ -21,7 +21,7 @@ public class EggContoller : MonoBehaviour
 
     private GameObject ponyObject;
 
-    private float timeToMaxScalePony = 1.5f;
+    private float ponyGrowthPerSecond = 1.5f;
 
     private bool startedHide;
 
@@ -151,7 +151,7 @@ public class EggContoller : MonoBehaviour
             if (ponyObject.transform.localScale.x < 4)
             {
                 // Grows 1.5 units per second, so from scale 0 it reaches 4 in about 2.7 seconds.
-                ponyObject.transform.localScale = ponyObject.transform.localScale + Vector3.one * deltaTime * timeToMaxScalePony;
+                ponyObject.transform.localScale = ponyObject.transform.localScale + Vector3.one * deltaTime * ponyGrowthPerSecond;
             }
             else
             {

@@ -138,47 +138,47 @@ public class InventoryController : MonoBehaviour {
 		//Setup block buttons
 		Color transparent = new Color (1f, 1f, 1f, 0.5f);
 		for (int i = 0; i < blockObjs.Length; i++) {
-			GameObject tmp = Instantiate (blockButtonPrefab);
-			tmp.GetComponentInChildren<Text> ().text = "";
+			GameObject blockButton = Instantiate (blockButtonPrefab);
+			blockButton.GetComponentInChildren<Text> ().text = "";
 			switch (blockObjs [i].Category) {
 			case BlockObj.BlockCategory.Basic:
-				tmp.transform.parent = basicBlockButtonHolder;
+				blockButton.transform.parent = basicBlockButtonHolder;
 				break;
 			case BlockObj.BlockCategory.Flower:
-				tmp.transform.parent = flowerBlockButtonHolder;
+				blockButton.transform.parent = flowerBlockButtonHolder;
 				break;
 			case BlockObj.BlockCategory.House:
-				tmp.transform.parent = houseBlockButtonHolder;
+				blockButton.transform.parent = houseBlockButtonHolder;
 				break;
 			case BlockObj.BlockCategory.Pony:
-				tmp.transform.parent = specialBlockButtonHolder;
+				blockButton.transform.parent = specialBlockButtonHolder;
 				break;
 			}	
 			// Copied into a local so each click listener captures its own block rather than the
 			// shared loop index.
 			BlockObj blockObj = blockObjs [i];
-			RawImage raw = tmp.GetComponentInChildren<RawImage> ();
+			RawImage raw = blockButton.GetComponentInChildren<RawImage> ();
 
 			if (!blockObj.CheckIfUnlocked ()) {
 				raw.color = transparent;
 			}
 			
 			
-			tmp.GetComponentInChildren<Button> ().targetGraphic = blockObjs [i].CreateMenuIcon (renderCam, raw);
+			blockButton.GetComponentInChildren<Button> ().targetGraphic = blockObjs [i].CreateMenuIcon (renderCam, raw);
 			// selectedPos is read when the listener is added, which is 0 at this point. Every
 			// inventory button therefore writes into the selection slot that was current when the
 			// inventory was built.
-			tmp.GetComponentInChildren<Button> ().onClick.AddListener (() => SetSelectionButton(blockObj, raw, selectedPos));
-			tmp.GetComponent<RectTransform> ().localScale = new Vector3 (3, 3, 3);
+			blockButton.GetComponentInChildren<Button> ().onClick.AddListener (() => SetSelectionButton(blockObj, raw, selectedPos));
+			blockButton.GetComponent<RectTransform> ().localScale = new Vector3 (3, 3, 3);
 			// Block types must be unique. A duplicate type makes Dictionary.Add throw partway
 			// through setup.
-			blockButtons.Add (blockObj.Type, tmp);
+			blockButtons.Add (blockObj.Type, blockButton);
 
 			if (blockObjs [i].VideosToUnlock <= videosWatched) {
-				tmp.GetComponentInChildren<InventoryVideoIcon> ().Hide ();
+				blockButton.GetComponentInChildren<InventoryVideoIcon> ().Hide ();
 			} else {
 				// Example: 3 videos needed with 1 watched shows "2".
-				tmp.GetComponentInChildren<InventoryVideoIcon> ().SetVideosLeft (blockObjs [i].VideosToUnlock - videosWatched);
+				blockButton.GetComponentInChildren<InventoryVideoIcon> ().SetVideosLeft (blockObjs [i].VideosToUnlock - videosWatched);
 			}
 		}
 		renderCam.gameObject.SetActive (false);
@@ -187,24 +187,24 @@ public class InventoryController : MonoBehaviour {
 
 		//Setup pony buttons
 		foreach (Creature.CreatureType type in System.Enum.GetValues(typeof(Creature.CreatureType))) {
-			GameObject tmp = Instantiate (ponyButtonPrefab);
-			tmp.GetComponentInChildren<Text> ().text = "";
-			tmp.transform.parent = ponyBlockButtonHolder;
+			GameObject ponyButton = Instantiate (ponyButtonPrefab);
+			ponyButton.GetComponentInChildren<Text> ().text = "";
+			ponyButton.transform.parent = ponyBlockButtonHolder;
 
 			Creature creature = new Creature ();
 			creature.Type = type;
 
-			RawImage raw = tmp.GetComponentInChildren<RawImage> ();
+			RawImage raw = ponyButton.GetComponentInChildren<RawImage> ();
 			if (Serialization.GetCreatureUnlocked (type)) {
 				raw.color = Color.white;
 			} else {
 				// Locked dragons are shown as black silhouettes.
 				raw.color = Color.black;
 			}
-			tmp.GetComponentInChildren<Button> ().onClick.AddListener (() => PonyIconPress(type));
-			tmp.GetComponentInChildren<Button> ().targetGraphic = creatureManager.CreateMenuIcon (ponyRenderCam, raw, creature);
-			tmp.GetComponent<RectTransform> ().localScale = new Vector3 (3, 3, 3);
-			ponyButtons.Add (type, tmp);
+			ponyButton.GetComponentInChildren<Button> ().onClick.AddListener (() => PonyIconPress(type));
+			ponyButton.GetComponentInChildren<Button> ().targetGraphic = creatureManager.CreateMenuIcon (ponyRenderCam, raw, creature);
+			ponyButton.GetComponent<RectTransform> ().localScale = new Vector3 (3, 3, 3);
+			ponyButtons.Add (type, ponyButton);
 		}
 		ponyRenderCam.gameObject.SetActive (false);
 
@@ -397,7 +397,7 @@ public class InventoryController : MonoBehaviour {
 		}
 	}
 
-	public void NoVideosAvailable(string meh) {
+	public void NoVideosAvailable(string videoId) {
 		AVMessageBox.Show ("Video Ads", "No Videos available, please try again later", AVMsgBoxType.OK, (AVMsgBoxResponse response) => {});
 	}
 

@@ -45,12 +45,12 @@ public class Loading : MonoBehaviour {
 				timeSinceLoadingTextUpdate = 0;
 
 
-				string tmpString = "BUILDING WORLD";
+				string caption = "BUILDING WORLD";
 				for (int i = 0; i < loadingCycleCount; i++) {
-					tmpString += ".";
+					caption += ".";
 				}
 
-				LoadingText.text = tmpString;
+				LoadingText.text = caption;
 
 				// Each subtitle is removed after use so none repeat. Once all are used, the last
 				// one stays on screen.

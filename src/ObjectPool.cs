@@ -61,12 +61,12 @@ public class ObjectPool<T> {
 	/// No bounds check is made, so an invalid pos throws.
 	/// </summary>
 	public T GetFromPool(int pos) {
-		T tmp = InactiveList [pos];
+		T item = InactiveList [pos];
 		InactiveList.RemoveAt (pos);
 
 		inPool--;
 
-		return tmp;
+		return item;
 	}
 
 	/// <summary>
@@ -74,10 +74,10 @@ public class ObjectPool<T> {
 	/// </summary>
 	public T GetNextFromPool() {
 		if (InactiveList.Count > 0) {
-			T tmp = InactiveList [0];
+			T item = InactiveList [0];
 			InactiveList.RemoveAt (0);
 			inPool--;
-			return tmp;
+			return item;
 		}
 		return default(T);
 	}
@@ -85,10 +85,10 @@ public class ObjectPool<T> {
 	public T GetRandomFromPool() {
 		if (InactiveList.Count > 0) {
 			int pos = UnityEngine.Random.Range (0, InactiveList.Count);
-			T tmp = InactiveList [pos];
+			T item = InactiveList [pos];
 			InactiveList.RemoveAt (pos);
 			inPool--;
-			return tmp;
+			return item;
 		}
 		return default(T);
 	}

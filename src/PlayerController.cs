@@ -27,7 +27,7 @@ public class PlayerController : MonoBehaviour
 	[SerializeField]
 	private Animator anim;
 
-	private GameObject blockObj;
+	private GameObject heldBlockModel;
 
 	[SerializeField]
 	private Transform blockHolder;
@@ -101,15 +101,15 @@ public class PlayerController : MonoBehaviour
 
 		// Only one held model exists at a time; the old one is destroyed before the new one is
 		// created.
-		if(blockObj != null)
-			Destroy(blockObj);
+		if(heldBlockModel != null)
+			Destroy(heldBlockModel);
 
-		blockObj = Instantiate(block.Model);
+		heldBlockModel = Instantiate(block.Model);
 
-		blockObj.transform.parent = blockHolder;
-		blockObj.transform.localPosition = Vector3.zero;
+		heldBlockModel.transform.parent = blockHolder;
+		heldBlockModel.transform.localPosition = Vector3.zero;
 		// The model is reset to the holder's origin and tipped 90 degrees on X after parenting.
-		blockObj.transform.localRotation = Quaternion.Euler(new Vector3(90f, 0f, 0f));
+		heldBlockModel.transform.localRotation = Quaternion.Euler(new Vector3(90f, 0f, 0f));
 	}
 
 	public Block GetEquippedBlock()

@@ -792,37 +792,37 @@ public class PluginInterface
 		{
 			AVHouseAd ad = new AVHouseAd();
 			
-			string temp;
+			string attribute;
 			
-			temp = reader.GetAttribute("updatetime");
+			attribute = reader.GetAttribute("updatetime");
 			
-			if(!string.IsNullOrEmpty(temp))
+			if(!string.IsNullOrEmpty(attribute))
 			{
-				ad.updateTime = int.Parse(temp);
+				ad.updateTime = int.Parse(attribute);
 			}
 			
 			ad.slotId = reader.GetAttribute("slotid");
 			ad.adURL = reader.GetAttribute("adurl");
 			ad.imageURL = reader.GetAttribute("imgurl");
 			
-			temp = reader.GetAttribute("hd");
+			attribute = reader.GetAttribute("hd");
 			
-			if(temp == "true")
+			if(attribute == "true")
 				ad.HD = true;
 			
-			temp = reader.GetAttribute("x");
+			attribute = reader.GetAttribute("x");
 			
-			if(!string.IsNullOrEmpty(temp))
-				ad.x = float.Parse(temp);
+			if(!string.IsNullOrEmpty(attribute))
+				ad.x = float.Parse(attribute);
 			
-			temp = reader.GetAttribute("y");
+			attribute = reader.GetAttribute("y");
 			
-			if(!string.IsNullOrEmpty(temp))
-				ad.y = float.Parse(temp);
+			if(!string.IsNullOrEmpty(attribute))
+				ad.y = float.Parse(attribute);
 			
-			temp = reader.GetAttribute("active");
+			attribute = reader.GetAttribute("active");
 			
-			if(temp == "1")
+			if(attribute == "1")
 				ad.active = true;
 						
 			return ad;
@@ -1144,14 +1144,14 @@ public class PluginInterface
         }
 
         string[] bits = path.Split('/');
-        JToken pos = mKeys;
+        JToken token = mKeys;
 
         for (int i = 0; i < bits.Length; i++)
         {
-            pos = pos[bits[i]];
+            token = token[bits[i]];
         }
 
-        return pos.Value<string>();
+        return token.Value<string>();
     }
 
     public static JArray GetArray(string path)
@@ -1162,15 +1162,15 @@ public class PluginInterface
         }
 
         string[] bits = path.Split('/');
-        JToken pos = mKeys;
+        JToken token = mKeys;
 
         for (int i = 0; i < bits.Length; i++)
         {
-            pos = pos[bits[i]];
-            Debug.Log(pos);
+            token = token[bits[i]];
+            Debug.Log(token);
         }
         
-        return (JArray)pos;
+        return (JArray)token;
     }
 
     public static string GetPackageName()

@@ -38,14 +38,14 @@ public static class Serialization {
 
 	public static void SaveCreatures(List<Creature> creatures, World world) {
 		if(creatures.Count > 0) {
-			Save blockData = new Save();
-			blockData.SaveCreatures(creatures);
+			Save creatureData = new Save();
+			creatureData.SaveCreatures(creatures);
 			string saveFile = SaveLocation(world.worldName);
 			saveFile += "creature.bin";
 							
 			IFormatter formatter = new BinaryFormatter();
 			using Stream stream = new FileStream(saveFile, FileMode.Create, FileAccess.Write, FileShare.None);
-			formatter.Serialize(stream, blockData);
+			formatter.Serialize(stream, creatureData);
 			stream.Close();
 		}
 	}
@@ -102,8 +102,8 @@ public static class Serialization {
 		if(!File.Exists(loadFile)) { //if we can't find file, load predesigned world
 			string fileName = "dragons";
 			if(Resources.Load("SaveData/" + fileName)) {
-				TextAsset chunkItem = Resources.Load("SaveData/" + fileName) as TextAsset;
-				Stream stream = new MemoryStream(chunkItem.bytes);
+				TextAsset creatureAsset = Resources.Load("SaveData/" + fileName) as TextAsset;
+				Stream stream = new MemoryStream(creatureAsset.bytes);
 				IFormatter formatter = new BinaryFormatter();
 				Save creatureData = (Save)formatter.Deserialize(stream);
 				List<Creature> returnList = new List<Creature>();

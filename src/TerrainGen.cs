@@ -91,13 +91,13 @@ public class TerrainGen
 	{
 		// One low-frequency noise sample chooses between flat land and mountains and also scales
 		// mountain height.
-		float floatygonThreshold = GetNoise(x, z, seed, flatlandFrequency, stoneMountainHeight * 0.8f);
+		float mountainNoise = GetNoise(x, z, seed, flatlandFrequency, stoneMountainHeight * 0.8f);
 	
 		float stone = stoneMinHeight;
 		bool volcano = false;
 
 		// Flat land
-		if(floatygonThreshold < 0)
+		if(mountainNoise < 0)
 		{
 			float stoneFlatland = GetNoise(x, z, seed, flatlandFrequency, 16f);
 			stone = stoneFlatland;			
@@ -106,7 +106,7 @@ public class TerrainGen
 		else
 		{
 			float stoneFlatland = GetNoise(x, z, seed, flatlandFrequency, 20f);
-			float stoneMountain = GetNoise(x, z, seed, mountainFrequency, floatygonThreshold - Mathf.Max(stoneFlatland, 16f));
+			float stoneMountain = GetNoise(x, z, seed, mountainFrequency, mountainNoise - Mathf.Max(stoneFlatland, 16f));
 			// Mountains lift above the flatland by a second, higher-frequency noise, whichever is
 			// taller.
 			stone = Mathf.Max(stoneFlatland - 2f, stoneMountain - 6f);
@@ -156,9 +156,9 @@ public class TerrainGen
 		// 	TERRAIN GEN
 
 		// Tree
-		float treeHeight = 0;
+		float treeNoise = 0;
 		if(!volcano)
-			treeHeight = GetNoise(x, z, seed, treeFrequency, treeMagnitude);
+			treeNoise = GetNoise(x, z, seed, treeFrequency, treeMagnitude);
 
 		// y starts at the chunk's world y but is compared with stoneHeight as a world height.
 		for (int y = chunk.worldPos.y; y <= chunk.worldPos.y + stoneHeight; y++) {	
@@ -218,19 +218,19 @@ public class TerrainGen
 				float grassGen = 2f;
 				// Noise is non-negative, so Abs leaves the value unchanged; the pine, tree and
 				// grass cutoffs below compare against it.
-				treeHeight = Mathf.Abs(treeHeight);
+				treeNoise = Mathf.Abs(treeNoise);
 
 				if(!volcano)
 				{						
 					if(y < mudHeight && y > sandHeight)
 					{								
 						// PINE TREE
-						if(treeHeight < pineGen)
+						if(treeNoise < pineGen)
 						{
-							GenerateTree(x, y+1, z, chunk, pineGen, treeHeight, true, false);
+							GenerateTree(x, y+1, z, chunk, pineGen, treeNoise, true, false);
 						}
 						// NORMAL TREE
-						else if(treeHeight <= treeGen + pineGen)
+						else if(treeNoise <= treeGen + pineGen)
 						{
 							// Stop overpopulation
 							float overPopStopperHighFrequency = GetNoiseFloat(x, z, seed * 2, 0.9f, 1f);
@@ -238,22 +238,22 @@ public class TerrainGen
 							// 0.1.
 							if(overPopStopperHighFrequency <= 0.1f)
 							{
-								GenerateTree(x, y+1, z, chunk, treeGen, treeHeight - pineGen);	
+								GenerateTree(x, y+1, z, chunk, treeGen, treeNoise - pineGen);	
 							}
 						}
 					}
 					// GRASS
 					else if(y > gravelMudHeight)
 					{
-						if(treeHeight < grassGen)
+						if(treeNoise < grassGen)
 						{
-							GenerateTree(x, y+1, z, chunk, grassGen, treeHeight, false, true);
+							GenerateTree(x, y+1, z, chunk, grassGen, treeNoise, false, true);
 						}
 					}
 					// WATER GRASS
-					else if(y < waterHeight - 1 && treeHeight < pineGen)
+					else if(y < waterHeight - 1 && treeNoise < pineGen)
 					{
-						GenerateTree(x, y+1, z, chunk, pineGen, treeHeight, false, true);
+						GenerateTree(x, y+1, z, chunk, pineGen, treeNoise, false, true);
 					}
 				}
 			}
@@ -388,7 +388,7 @@ public class TerrainGen
 		return false;
 	}
 
-	public void GenerateTree(int x, int y, int z, Chunk chunk, float maxSeed, float treeSeed, bool isPine = false, bool isGrass = false)
+	public void GenerateTree(int x, int y, int z, Chunk chunk, float maxNoise, float treeNoise, bool isPine = false, bool isGrass = false)
 	{	
 		int treeId = 0;
 
@@ -427,7 +427,7 @@ public class TerrainGen
 			{
 				// Normal grass picks from all but the last entry by noise ratio; the last entry is
 				// a flower, chosen about 1 in 200.
-				treeId = Mathf.RoundToInt(((treeSeed / maxSeed) * (Grass.Length- 2)));
+				treeId = Mathf.RoundToInt(((treeNoise / maxNoise) * (Grass.Length- 2)));
 
 				int flowerChance = Random.Range(0, 400);
 
@@ -441,12 +441,12 @@ public class TerrainGen
 		}
 		else if(!isPine)
 		{
-			treeId = Mathf.RoundToInt(((treeSeed / maxSeed) * (Trees.Length-1)));
+			treeId = Mathf.RoundToInt(((treeNoise / maxNoise) * (Trees.Length-1)));
 			tree = Trees[treeId];
 		}
 		else
 		{
-			treeId = Mathf.RoundToInt(((treeSeed / maxSeed) * (PineTrees.Length-1)));
+			treeId = Mathf.RoundToInt(((treeNoise / maxNoise) * (PineTrees.Length-1)));
 			tree = PineTrees[treeId];
 		}
 

@@ -55,10 +55,10 @@ using System.Collections;
             #endregion
 
             /// <summary>
-            /// This counts blocks, not chunks. The coroutine yields after every 100 non-null
-            /// blocks, so a full 7000-cell section takes up to 70 frames.
+            /// The coroutine yields after every 100 non-null blocks, so a full 7000-cell section
+            /// takes up to 70 frames.
             /// </summary>
-            private int chunksPerFrame = 100;
+            private int blocksPerFrame = 100;
 
             private Coroutine updateRoutine;
             #endregion
@@ -380,7 +380,7 @@ using System.Collections;
                             // This yields mid-scan. A SetBlock during the yield can change blocks
                             // already passed, and that change is only seen through the update flag
                             // starting another coroutine, which can run alongside this one.
-                            if (++count >= chunksPerFrame)
+                            if (++count >= blocksPerFrame)
                             {
                                 yield return new WaitForEndOfFrame();
                                 count = 0;
